@@ -1,0 +1,68 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+using SmartLocalization.Editor;
+
+/// <summary>
+/// Pays ad rewards. Each static flag marks a reward waiting for the next finished video.
+/// </summary>
+public class AdvertiseService : MonoBehaviour {
+
+	public InventoryController inventory;
+	public LocalInArenaTimer timer;
+	public Lobby lobby;
+	public MainCanvas canvas;
+
+	public static bool OpenBag;
+	public static bool FiveRes;
+	public static bool DobleExp;
+
+	public void onRewardedVideoClosed()
+	{
+	}
+
+	public void onRewardedVideoFailedToLoad()
+	{
+	}
+
+	/// <summary>
+	/// Each flag is cleared after it pays, so a later finished video cannot pay it twice.
+	/// </summary>
+	public void onRewardedVideoFinished(int amount, string name)
+	{
+		if (OpenBag) 
+		{
+			inventory.AddSlots ();
+			OpenBag = false;
+		}
+
+		if (FiveRes) {
+			// The same reward goes to the lobby in the "Lobby" scene and to the canvas everywhere
+			// else.
+			if (Application.loadedLevelName == "Lobby")
+				lobby.OnEndRewarded ();
+			else
+				canvas.Reward ();
+			FiveRes = false;
+		}
+
+		if (DobleExp) {
+			timer.OnFinishRew ();
+			DobleExp = false;
+		}
+	}
+
+	public void onRewardedVideoLoaded()
+	{
+	}
+
+	public void onRewardedVideoShown()
+	{
+	}
+
+	void Start () {
+	}
+
+	public static void Show()
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CanvasController : MonoBehaviour {
+
+	void Start () {
+	}
+
+	void Update () {
+
+	}
+}
