@@ -59,10 +59,25 @@ public class AdvertiseService : MonoBehaviour {
 	{
 	}
 
+	static AdvertiseService instance;
+
 	void Start () {
+		instance = this;
 	}
 
+	/// <summary>
+	/// Shows a rewarded video; only a finished one reaches onRewardedVideoFinished on the registered
+	/// service, so skipped or failed views pay nothing and the flags wait for the next video.
+	/// </summary>
 	public static void Show()
 	{
+		if (Advertisement.IsReady ("rewardedVideo"))
+			Advertisement.Show ("rewardedVideo", new ShowOptions { resultCallback = OnShowResult });
+	}
+
+	static void OnShowResult(ShowResult result)
+	{
+		if (result == ShowResult.Finished && instance != null)
+			instance.onRewardedVideoFinished (1, "rewardedVideo");
 	}
 }

@@ -200,7 +200,7 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler {
 				if(inventory.Item[i].itemId == 14){
 					amoSlots[7].item = inventory.Item[i];			
 					inventory.Item[i] = new Item ();
-					UpdatePlayerStats(inventory.dragItem.itemValue, inventory.dragItem.itemType, inventory.dragItem.itemId);
+					UpdatePlayerStats(amoSlots[7].item.itemValue, amoSlots[7].item.itemType, amoSlots[7].item.itemId);
 					inventory.Slots[i].GetComponent<SlotScript>().SlotUpdate();			
 				}			
 			}

@@ -72,7 +72,7 @@ public class gBanner : MonoBehaviour  {
 	}
 
 	// URL сервера для проверки подборки
-	private string bannerServerURL = "http://203.0.113.10/banners/";
+	public string bannerServerURL = "http://203.0.113.10/banners/";
 
 	// Кеширование времени последней синхронизации (если нету интернета)
 	public DateTime lastSyncDate;

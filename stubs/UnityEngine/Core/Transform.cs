@@ -1,0 +1,142 @@
+// Stand-in for Unity's UnityEngine.Transform and RectTransform (the engine can't be had here): local
+// position/rotation relative to the parent, world values through the parent chain (scale is stored only).
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space { World, Self }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Vector3 lp;
+        internal Quaternion lr = Quaternion.identity;
+        internal Transform parentT;
+        internal readonly List<Transform> children = new List<Transform>();
+        public Vector3 localScale = Vector3.one;
+
+        public Vector3 localPosition { get { return lp; } set { lp = value; } }
+        public Quaternion localRotation { get { return lr; } set { lr = Quaternion.Normalize(value); } }
+        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
+
+        public Vector3 position
+        {
+            get { return parentT == null ? lp : parentT.position + parentT.rotation * lp; }
+            set { lp = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * (value - parentT.position); }
+        }
+        public Quaternion rotation
+        {
+            get { return parentT == null ? lr : parentT.rotation * lr; }
+            set { lr = Quaternion.Normalize(parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value); }
+        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+        public Vector3 right { get { return rotation * Vector3.right; } }
+        public Vector3 up { get { return rotation * Vector3.up; } }
+
+        public Transform parent { get { return parentT; } set { SetParent(value, true); } }
+        public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
+        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+        public Transform Find(string name)
+        {
+            Transform t = this;
+            foreach (string part in name.Split('/'))
+            {
+                Transform found = null;
+                foreach (Transform c in t.children) if (c.name == part) { found = c; break; }
+                if (found == null) return null;
+                t = found;
+            }
+            return t;
+        }
+        public bool IsChildOf(Transform p)
+        {
+            for (Transform t = this; t != null; t = t.parentT) if (t == p) return true;
+            return false;
+        }
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p == parentT) return;
+            bool wasActive = gameObject.activeInHierarchy;
+            Vector3 wp = position;
+            Quaternion wr = rotation;
+            if (parentT != null) parentT.children.Remove(this);
+            parentT = p;
+            if (p != null) p.children.Add(this);
+            if (worldPositionStays) { position = wp; rotation = wr; }
+            if (wasActive != gameObject.activeInHierarchy) Host.ActivationChanged(gameObject, !wasActive);
+        }
+        public void DetachChildren()
+        {
+            foreach (Transform c in children.ToArray()) c.SetParent(null, true);
+        }
+
+        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            position += relativeTo == Space.Self ? rotation * translation : translation;
+        }
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
+        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
+
+        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            Quaternion q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) localRotation = lr * q;
+            else rotation = q * rotation;
+        }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
+        public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
+        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self) localRotation = lr * q;
+            else rotation = q * rotation;
+        }
+
+        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
+        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 d = worldPosition - position;
+            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
+        }
+
+        public Vector3 TransformPoint(Vector3 p) { return position + rotation * p; }
+        public Vector3 InverseTransformPoint(Vector3 p) { return Quaternion.Inverse(rotation) * (p - position); }
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+
+        // Puts `repl` in the place of `old` (same object, parent slot, children and local values).
+        internal static Transform Replace(Transform old, Transform repl)
+        {
+            GameObject g = old.go;
+            repl.go = g;
+            repl.lp = old.lp;
+            repl.lr = old.lr;
+            repl.localScale = old.localScale;
+            repl.parentT = old.parentT;
+            if (old.parentT != null) old.parentT.children[old.parentT.children.IndexOf(old)] = repl;
+            foreach (Transform c in old.children) { c.parentT = repl; repl.children.Add(c); }
+            old.children.Clear();
+            old.parentT = null;
+            old.destroyed = true;
+            g.components[0] = repl;
+            return repl;
+        }
+    }
+
+    public class RectTransform : Transform
+    {
+        public Vector2 sizeDelta;
+        public Vector2 anchoredPosition { get { return new Vector2(lp.x, lp.y); } set { lp.x = value.x; lp.y = value.y; } }
+        public Rect rect { get { return new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y); } }
+    }
+}
