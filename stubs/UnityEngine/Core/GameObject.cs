@@ -93,13 +93,14 @@ namespace UnityEngine
         }
 
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
+        // Self, then active children depth first.
         public Component GetComponentInChildren(Type type)
         {
-            if (!activeInHierarchy) return null;
             Component c = GetComponent(type);
             if (c != null) return c;
             foreach (Transform child in transform.children)
             {
+                if (!child.gameObject.active) continue;
                 c = child.gameObject.GetComponentInChildren(type);
                 if (c != null) return c;
             }
@@ -114,9 +115,9 @@ namespace UnityEngine
         }
         void CollectInChildren<T>(List<T> list, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy) return;
             list.AddRange(GetComponents<T>());
-            foreach (Transform child in transform.children) child.gameObject.CollectInChildren(list, includeInactive);
+            foreach (Transform child in transform.children)
+                if (includeInactive || child.gameObject.active) child.gameObject.CollectInChildren(list, includeInactive);
         }
 
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
