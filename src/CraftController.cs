@@ -143,21 +143,8 @@ public class CraftController : MonoBehaviour
             metallNeed = 0;
 
         }
-        else if (id == 8)
-        {
-        }
-        else if (id == 9)
-        {
-        }
-        else if (id == 10)
-        {
-        }
-        else if (id == 11)
-        {
-        }
         else
         {
-            // Database ids 8 to 11 set no needs, so the values from the previous call stay in use.
             woodNeed = itemRecepts[id - 6].wood;
             stoneNeed = itemRecepts[id - 6].stone;
             metallNeed = itemRecepts[id - 6].metall;

@@ -9,8 +9,6 @@ using Object = UnityEngine.Object;
 
 public class LobbyTests : HostTest
 {
-    public LobbyTests() { AdvertiseService.OpenBag = AdvertiseService.FiveRes = AdvertiseService.DobleExp = false; }
-
     static Lobby Play() { Scenes.Play("Lobby"); return Object.FindObjectOfType<Lobby>(); }
     static Lobby Reload() { Application.LoadLevel("Lobby"); Host.Frame(); return Object.FindObjectOfType<Lobby>(); }
     static int Count(InventoryController inv, int id) { return inv.Item.Where(i => i.itemId == id).Sum(i => i.itemValue); }

@@ -8,10 +8,14 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Every test starts and ends with a new engine, server and prefs.</summary>
+/// <summary>Every test starts and ends with a new engine, server and prefs, and no reward waiting.</summary>
 public abstract class HostTest : IDisposable
 {
-    protected HostTest() { Host.Reset(); }
+    protected HostTest()
+    {
+        Host.Reset();
+        AdvertiseService.OpenBag = AdvertiseService.FiveRes = AdvertiseService.DobleExp = false;
+    }
     public void Dispose() { Host.Reset(); }
 }
 

@@ -1,0 +1,297 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityStandardAssets.CrossPlatformInput;
+using UnityStandardAssets.Utility;
+using Xunit;
+
+public class WorldTests : HostTest
+{
+    NetworkPlayer me;
+    Game game;
+    InventoryController inv;
+
+    void Start(string level = "Game") { me = Scenes.InRoom(level); game = me.Manager; inv = game.inventory; }
+
+    void Put(int slot, int id, int n) { inv.Item[slot] = game.GetComponent<ItemDatabase>().items[id].Copy(); inv.Item[slot].itemValue = n; }
+
+    int Count(int id) { return inv.Item.Where(i => i.itemId == id).Sum(i => i.itemValue); }
+
+    static BoxCollider Box(string tag, Vector3 pos, float size = 1, Transform parent = null)
+    {
+        BoxCollider b = Scenes.Add<BoxCollider>(tag, parent, tag);
+        b.transform.position = pos;
+        b.size = new Vector3(size, 1, size);
+        return b;
+    }
+
+    static void Key(string name, float v = 1) { CrossPlatformInputManager.SetAxis(name, v); }
+
+    NewBeastController SpawnBear(int type)
+    {
+        Host.Build(() =>
+        {
+            NewBeastController b = Scenes.Add<NewBeastController>("Bear", null, "Beast");
+            b.gameObject.AddComponent<PhotonView>();
+            b.gameObject.AddComponent<Animator>();
+            b.gameObject.AddComponent<AudioSource>();
+            b.gameObject.AddComponent<CapsuleCollider>();
+            b.gameObject.AddComponent<NavMeshAgent>().enabled = false;
+            b.waypointer = Scenes.Go("wp", b.transform);
+            b.maxHp = 20; b.Damage = 7; b.AttackDistance = 2; b.beastType = type; b.walkSpeed = 2; b.runSpeed = 6;
+            Resources.Register("Bear", b.gameObject);
+        });
+        me.spawnTroller.beastNames = new[] { "Bear" };
+        me.spawnTroller.maxBeasts = 1;
+        Assert.True(Host.RunUntil(() => GameObject.FindWithTag("Beast") != null, 11));
+        return GameObject.FindWithTag("Beast").GetComponent<NewBeastController>();
+    }
+
+    [Fact] // 15: the 3 s bar, needs taken across stacks, crafted item added; too little takes and makes nothing; meat cooks
+    public void CraftingTakesNeedsAndMakesTheItem()
+    {
+        Start();
+        CraftController craft = game.GetComponent<CraftController>();
+        craft.makingProgress.fillAmount = 0;
+        Put(2, 1, 30); Put(3, 1, 30); Put(4, 3, 60);
+        craft.MakingButt(1);
+        Assert.True(craft.makingBar.activeSelf);
+        Host.Run(1.5f);
+        Assert.InRange(craft.makingProgress.fillAmount, 0.4f, 0.6f);
+        Assert.Equal(60, Count(1));
+        Host.Run(1.6f);
+        Assert.False(craft.makingBar.activeSelf);
+        Assert.Equal(new[] { 10, 10, 1 }, new[] { Count(1), Count(3), Count(7) });
+        Assert.Equal("10", inv.Slots[3].GetComponent<SlotScript>().count.text);
+        craft.MakingButt(1);
+        Assert.False(craft.makingBar.activeSelf);
+        Host.Run(3.1f);
+        Assert.Equal(new[] { 10, 10, 1 }, new[] { Count(1), Count(3), Count(7) });
+        inv.AddItem(5, 2);
+        craft.MakingMeat();
+        Host.Run(3.1f);
+        Assert.Equal(new[] { 1, 1 }, new[] { Count(5), Count(16) });
+    }
+
+    [Fact] // 16: a campfire in slot 2 is placed red/green on "Arena", Attack finishes it, it is sent and used; a later player gets the list
+    public void BuildingIsPlacedSentAndUsed()
+    {
+        Start();
+        Host.Build(() =>
+        {
+            BuildingOnTerraController t = Scenes.Add<BuildingOnTerraController>("Campfire");
+            t.llider = t.gameObject.AddComponent<BoxCollider>();
+            t.llider.enabled = false;
+            t.rnd = t.gameObject.AddComponent<Renderer>();
+            t.itsFire = true;
+            t.fire = Scenes.Go("fire", t.transform, null, false);
+            t.gameObject.AddComponent<BuildingId>().enabled = false;
+            Resources.Register("Campfire", t.gameObject);
+            PlayerAmoSlot a = GameObject.FindWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
+            a.buildingPrefabs = new[] { t.gameObject };
+            a.buldingNames = new[] { "campfire" };
+        });
+        PlayerAmoSlot amo = GameObject.FindWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
+        BoxCollider ground = Box("Untagged", new Vector3(0, 0, 3));
+        Put(2, 12, 1);
+        inv.Slots[2].GetComponent<SlotScript>().OnPointerDown(new PointerEventData());
+        amo.OnDrop(new PointerEventData());
+        Host.Run(0.1f);
+        GameObject b = me.build;
+        Renderer r = b.GetComponent<Renderer>();
+        Assert.Equal(Color.red, r.material.color);
+        ground.tag = "Arena";
+        Host.Run(0.1f);
+        Assert.Equal(Color.green, r.material.color);
+        Assert.Equal(12, amo.amoSlots[2].item.itemId);
+        CrossPlatformInputManager.SetButtonDown("Attack");
+        Host.Run(0.1f);
+        Assert.Null(b.GetComponent<BuildingOnTerraController>());
+        Assert.True(b.GetComponent<BoxCollider>().enabled && b.GetComponent<BuildingId>().enabled && b.transform.GetChild(0).gameObject.activeSelf);
+        Assert.Equal(Color.white, r.material.color);
+        Assert.Equal(new Vector3(0, 0, 2.5f), b.transform.position);
+        Assert.Single(PhotonServer.sentRpcs, x => x.method == "OnBuilding" && x.target == PhotonTargets.Others && x.player == null);
+        Assert.Equal(-1, amo.amoSlots[2].item.itemId);
+        Assert.Equal(0, Count(12));
+        Assert.False(me.ManAnimator.GetBool("Attack"));
+        PhotonPlayer bob = PhotonServer.AddPlayer("Bob");
+        Host.Run(0.1f);
+        Assert.Single(PhotonServer.sentRpcs, x => x.method == "OnBuilding" && x.player == bob);
+    }
+
+    [Fact] // 17: input moves and turns the own player, Run set, Jump only from ground, Attack swings, ChangeBody swaps bodies
+    public void MovementFollowsInput()
+    {
+        Start();
+        Rigidbody rb = me.GetComponent<Rigidbody>();
+        Key("Vertical"); Key("Mouse X");
+        CrossPlatformInputManager.SetButtonDown("Jump");
+        Host.Run(0.5f);
+        Assert.Equal(5f, rb.velocity.magnitude, 3);
+        Assert.InRange(me.transform.position.magnitude, 1.5f, 2.5f);
+        Assert.InRange(me.transform.eulerAngles.y, 95f, 105f);
+        Assert.False(me.ManAnimator.GetBool("Run"));
+        CrossPlatformInputManager.SetButtonUp("Jump");
+        Key("Mouse X", 0);
+        Box("Ground", me.transform.position + Vector3.down * 1.2f, 10);
+        Host.Run(0.1f);
+        Assert.True(me.ManAnimator.GetBool("Run"));
+        Assert.Equal(0f, rb.velocity.y);
+        CrossPlatformInputManager.SetButtonDown("Jump");
+        Host.Run(0.1f);
+        Assert.Equal(5f, rb.velocity.y);
+        CrossPlatformInputManager.SetButtonDown("Attack");
+        Host.Frame();
+        Assert.True(me.ManAnimator.GetBool("Attack"));
+        me.GetComponent<PlayerMoveController>().ChangeBody();
+        Assert.False(me.ManModel.activeSelf);
+        Assert.True(me.GirlModel.activeSelf);
+    }
+
+    [Fact] // 18: near a boat the button shows, boarding follows the circuit, Level2 drops the player there, saved for the next start
+    public void BoatCarriesThePlayerToLevel2()
+    {
+        Start();
+        Vector3 p = new Vector3(50, 0, 0);
+        game.playerPoints[1].position = p;
+        game.boatPoints[1].position = p * 2;
+        BoatController boat = null;
+        Host.Build(() =>
+        {
+            boat = Scenes.Go("Boat").AddComponent<WaypointProgressTracker>().gameObject.AddComponent<BoatController>();
+            Scenes.Add<WaypointCircuit>("Circuit", null, "WayCircle").waypoints = new[] { Scenes.Go("wp").transform };
+            GameObject.Find("wp").transform.position = new Vector3(0, 0, 40);
+        });
+        BoxCollider seat = Box("Boat", Vector3.zero, 1, boat.transform);
+        Host.Frame();
+        me.SendMessage("OnTriggerEnter", seat);
+        Assert.True(game.boatButton.activeSelf);
+        game.OnBoatPlayer();
+        Host.Run(1);
+        Assert.InRange(me.transform.position.z, 9f, 11f);
+        me.SendMessage("OnTriggerEnter", Box("Level2", Vector3.up * 99));
+        Assert.Equal(p, me.transform.position);
+        Assert.Equal(p * 2, boat.transform.position);
+        Assert.Equal(1, ZPlayerPrefs.GetInt("Level"));
+        SceneManager.sceneLoaded += (s, m) => Object.FindObjectOfType<Game>().playerPoints[1].position = p;
+        Application.LoadLevel("Game");
+        Host.Frame();
+        Assert.Equal(p, GameObject.Find("me").transform.position);
+    }
+
+    [Fact] // 19: a spawned beast chases and bites the own player, takes hits from every client, dies, is counted down and looted; an unlooted body goes after 30 s
+    public void BeastsSpawnChaseDieAndAreLooted()
+    {
+        Start();
+        NewBeastController b = SpawnBear(2);
+        Assert.InRange(Vector3.Distance(b.transform.position, me.transform.position), 0, 30);
+        b.transform.position = new Vector3(0, 0, 8);
+        Host.Run(2);
+        Assert.True(b.GetComponent<Animator>().GetBool("Attack"));
+        b.BeastAttack();
+        Assert.Equal(93, me.currHp);
+        PhotonPlayer bob = PhotonServer.AddPlayer("Bob");
+        b.OnDamageReceived(5, bob.ID);
+        me.Damage = 30;
+        me.Attack();
+        Assert.Equal(new[] { bob.ID, PhotonNetwork.player.ID }, b.asists);
+        Assert.True(b.isDie && b.GetComponent<Animator>().GetTrigger("Death"));
+        Assert.True(Host.RunUntil(() => GameObject.FindGameObjectsWithTag("Beast").Length == 2, 11));
+        NewBeastController b2 = GameObject.FindGameObjectsWithTag("Beast").Select(g => g.GetComponent<NewBeastController>()).Single(x => x != b);
+        me.SendMessage("OnTriggerEnter", b.GetComponent<Collider>());
+        game.OnLootButton();
+        Host.Frame();
+        Assert.True(b == null && !game.lootButton.activeSelf);
+        Assert.InRange(Count(5), 1, 3);
+        b2.OnDamageReceived(99, bob.ID);
+        me.SendMessage("OnTriggerEnter", b2.GetComponent<Collider>());
+        Assert.False(game.lootButton.activeSelf);
+        Host.Run(29);
+        Assert.True(b2 != null);
+        Host.Run(1.1f);
+        Assert.True(b2 == null);
+    }
+
+    [Fact] // 19 rule: a beast with no player within 65 stays while the own player is on the boat, else despawns and is counted down
+    public void FarBeastDespawnsUnlessOnBoat()
+    {
+        Start();
+        NewBeastController b = SpawnBear(0);
+        b.transform.position = new Vector3(100, 0, 0);
+        me.ontheBoat = true;
+        Host.Run(11);
+        Assert.True(b != null);
+        me.ontheBoat = false;
+        Assert.True(Host.RunUntil(() => b == null, 11));
+        Host.Frame();
+        Assert.Single(GameObject.FindGameObjectsWithTag("Beast"));
+    }
+
+    [Fact] // 20: the stat list ranks players by Photon score with their arena score, live only while open; the timer shows the score
+    public void ArenaStatsFollowScores()
+    {
+        PhotonNetwork.playerName = "Me";
+        Start("Arena");
+        PhotonPlayer bob = PhotonServer.AddPlayer("Bob");
+        bob.SetScore(3);
+        PhotonServer.Instantiate(bob, "Player", Vector3.zero, Quaternion.identity).GetComponent<NetworkPlayer>().ArenaScore = 15;
+        me.ArenaScore = 5;
+        PhotonNetwork.player.SetScore(1);
+        ArenaStatList l = Scenes.Add<ArenaStatList>("Stats");
+        l.statList = Scenes.Go("list", null, null, false);
+        l.playerNames = Enumerable.Range(0, 3).Select(i => Scenes.Add<Text>("n", l.transform).gameObject).ToArray();
+        foreach (GameObject n in l.playerNames) { Scenes.Add<Text>("s", n.transform); Scenes.Add<Text>("a", n.transform); }
+        System.Func<string> rows = () => string.Join("|", l.playerNames.Select(n => string.Join(",", n.GetComponentsInChildren<Text>().Select(t => t.text))));
+        Host.Frame();
+        Assert.Equal("Bob,3,15|Me,1,5|,,", rows());
+        l.OnOpenStat();
+        PhotonNetwork.player.SetScore(9);
+        Host.Frame();
+        Assert.True(l.statList.activeSelf);
+        Assert.Equal("Me,9,5|Bob,3,15|,,", rows());
+        l.OnCloseStat();
+        bob.SetScore(20);
+        Host.Frame();
+        Assert.False(l.statList.activeSelf);
+        Assert.Equal("Me,9,5|Bob,3,15|,,", rows());
+        LocalInArenaTimer timer = game.GetComponent<LocalInArenaTimer>();
+        timer.UpdateScore();
+        Assert.Equal("5", timer.scoreText.text);
+    }
+
+    [Fact] // 21: main menu dialog, campfire prompt, kill text; OnMainMenu sets FiveSec, zeroes the score and leaves for Login
+    public void HudPromptsAndLeaving()
+    {
+        Start();
+        game.OnOpenToTheMainMenu();
+        Assert.True(game.tothemainMenu.activeSelf);
+        game.OnCloseToTheMainMenu();
+        Assert.False(game.tothemainMenu.activeSelf);
+        BoxCollider fire = Box("Fire", Vector3.up * 99);
+        game.comeCampfire.SetActive(true);
+        me.SendMessage("OnTriggerEnter", fire);
+        Assert.False(game.comeCampfire.activeSelf);
+        me.SendMessage("OnTriggerExit", fire);
+        Assert.True(game.comeCampfire.activeSelf);
+        game.OnKillText("Bob");
+        Assert.True(game.killText.enabled && game.killText.text == "You have been killed by Bob");
+        game.OffKilText();
+        Assert.False(game.killText.enabled);
+        PhotonNetwork.player.SetScore(4);
+        game.OnMainMenu();
+        Assert.True(game.levaeScreen.activeSelf && ZPlayerPrefs.GetInt("FiveSec") == 1 && PhotonNetwork.player.GetScore() == 0);
+        Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Login", 1));
+        Assert.Null(PhotonNetwork.room);
+    }
+
+    [Fact] // 15 rule: recipe 2 with no wood makes nothing
+    public void CraftingChecksEveryRecipe()
+    {
+        Start();
+        game.GetComponent<CraftController>().MakingButt(2);
+        Host.Run(3.1f);
+        Assert.Equal(0, Count(8));
+    }
+}
