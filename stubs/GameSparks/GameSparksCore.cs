@@ -43,23 +43,15 @@ namespace GameSparks.Core
         string Url { get; }
     }
 
-    // Keeps the address and callbacks it was given, for the host to inspect; opens no connection.
+    // Keeps the address it was given, for the host to inspect; opens no connection.
     public class GameSparksWebSocket : IGameSparksWebSocket
     {
         public string Url { get; private set; }
-        public Action<string> MessageReceived { get; private set; }
-        public Action Closed { get; private set; }
-        public Action Opened { get; private set; }
-        public Action<string> Error { get; private set; }
 
         public void Initialize(string url, Action<string> messageReceived, Action closed, Action opened,
             Action<string> error)
         {
             Url = url;
-            MessageReceived = messageReceived;
-            Closed = closed;
-            Opened = opened;
-            Error = error;
         }
     }
 

@@ -73,8 +73,6 @@ public static class PhotonNetwork
         return new object[] { code, message };
     }
 
-    public static bool connected { get { return isConnected; } }
-    public static bool connectedAndReady { get { return isConnected; } }
     public static bool insideLobby { get { return inLobby; } }
     public static Room room { get { return currentRoom; } }
     public static PhotonPlayer player { get { return local; } }

@@ -59,17 +59,6 @@ public static class PhotonServer
         return p;
     }
 
-    /// <summary>Another player leaves its room (OnPhotonPlayerDisconnected next frame when it is the
-    /// current room); an emptied room is removed.</summary>
-    public static void RemovePlayer(PhotonPlayer p)
-    {
-        Room r = PhotonNetwork.rooms.Find(x => x.players.Contains(p));
-        if (r == null || p.isLocal) return;
-        r.players.Remove(p);
-        if (r == PhotonNetwork.room) PhotonNetwork.Post(0, "OnPhotonPlayerDisconnected", p);
-        if (r.players.Count == 0) PhotonNetwork.rooms.Remove(r);
-    }
-
     /// <summary>Another player's networked object: its PhotonViews are owned by that player.</summary>
     public static GameObject Instantiate(PhotonPlayer owner, string prefabName, Vector3 pos, Quaternion rot)
     {

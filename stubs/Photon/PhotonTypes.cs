@@ -18,12 +18,11 @@ namespace ExitGames.Client.Photon
     }
 }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllBufferedViaServer }
 
 public enum DisconnectCause
 {
-    ExceptionOnConnect, SecurityExceptionOnConnect, TimeoutDisconnect, DisconnectByClientTimeout, Exception,
-    DisconnectByServer, DisconnectByServerLogic, DisconnectByServerUserLimit, MaxCcuReached, InvalidAuthentication
+    ExceptionOnConnect
 }
 
 /// <summary>Marks a method that PhotonView.RPC may call.</summary>
@@ -33,7 +32,6 @@ public class PunRPC : Attribute { }
 public class TypedLobby
 {
     public static readonly TypedLobby Default = new TypedLobby();
-    public string name = "";
 }
 
 public class RoomOptions
@@ -172,24 +170,13 @@ public class PhotonStream
     readonly List<object> data;
     int next;
 
-    public PhotonStream(bool write, object[] incomingData)
-    {
-        isWriting = write;
-        data = incomingData == null ? new List<object>() : new List<object>(incomingData);
-    }
-
     public bool isWriting { get; private set; }
 
     public void SendNext(object obj) { data.Add(obj); }
 
     public object ReceiveNext() { return data[next++]; }
-
-    public object[] ToArray() { return data.ToArray(); }
 }
 
 public struct PhotonMessageInfo
 {
-    public PhotonPlayer sender;
-    public PhotonView photonView;
-    public double timestamp;
 }

@@ -22,12 +22,10 @@ public static class ZPlayerPrefs
 
     public static string GetString(string key) { return PlayerPrefs.GetString(key); }
     public static string GetString(string key, string defaultValue) { return PlayerPrefs.GetString(key, defaultValue); }
-    public static string GetString(string key, string defaultValue, bool secure) { return PlayerPrefs.GetString(key, defaultValue); }
 
     public static void SetInt(string key, int value) { PlayerPrefs.SetInt(key, value); }
     public static void SetFloat(string key, float value) { PlayerPrefs.SetFloat(key, value); }
     public static void SetString(string key, string value) { PlayerPrefs.SetString(key, value); }
 
-    public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
     public static void DeleteAll() { PlayerPrefs.DeleteAll(); }
 }

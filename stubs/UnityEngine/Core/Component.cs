@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.Component, Behaviour and MonoBehaviour (the engine can't be had here):
 // components forward look-ups to their GameObject; behaviours have `enabled`; MonoBehaviours get the
 // life-cycle messages from Host and run coroutines.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -17,18 +16,12 @@ namespace UnityEngine
 
         public bool CompareTag(string t) { return go.tag == t; }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 
         // Engine work of built-in components, called by Host each frame on active scene objects.
         internal virtual void EngineFixedStep(float dt) { }
@@ -50,15 +43,11 @@ namespace UnityEngine
                 Host.EnabledChanged(this);
             }
         }
-        public bool isActiveAndEnabled { get { return isEnabled && go != null && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, routine, null); }
-        public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, null, routine); }
-        public void StopAllCoroutines() { Host.StopCoroutines(this, null, null); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -393,7 +393,7 @@ namespace UnityEngine
             co.yieldFrame = Time.frameCount;
             co.yieldFixedPass = fixedPass;
             if (y is WaitForSeconds) co.resumeAt = clock + ((WaitForSeconds)y).seconds;
-            if (y is IEnumerator && !(y is CustomYieldInstruction))
+            if (y is IEnumerator)
                 y = StartCoroutine(co.owner, (IEnumerator)y);
             if (y is Coroutine)
             {
@@ -636,11 +636,8 @@ namespace UnityEngine
     }
 
     // A yield instruction that holds the coroutine while keepWaiting is true (WWW derives from it).
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
     }
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Object ? this == (Object)o : (o == null && destroyed); }
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-        public int GetInstanceID() { return base.GetHashCode(); }
 
         internal Object ShallowClone() { return (Object)MemberwiseClone(); }
 
@@ -44,14 +43,6 @@ namespace UnityEngine
         {
             return (T)Host.CloneObject(original, position, rotation, null);
         }
-        public static Object Instantiate(Object original)
-        {
-            return Host.CloneObject(original, null, null, null);
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Host.CloneObject(original, position, rotation, null);
-        }
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -67,17 +58,6 @@ namespace UnityEngine
                     if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             }
             return null;
-        }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new System.Collections.Generic.List<T>();
-            foreach (GameObject go in Host.LiveObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                    if (c is T && !c.destroyed) list.Add((T)(Object)c);
-            }
-            return list.ToArray();
         }
     }
 }

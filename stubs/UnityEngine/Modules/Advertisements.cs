@@ -30,12 +30,7 @@ namespace UnityEngine.Advertisements
             });
         }
 
-        public static bool IsReady() { return ready; }
-
         public static bool IsReady(string placementId) { return ready; }
-
-        // Show() without a placement records "" (the default placement).
-        public static void Show() { Show("", null); }
 
         public static void Show(string placementId) { Show(placementId, null); }
 

@@ -9,19 +9,15 @@ namespace UnityEngine
     {
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
         Dictionary<string, int> ints = new Dictionary<string, int>();
-        Dictionary<string, float> floats = new Dictionary<string, float>();
         Dictionary<string, bool> triggers = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
         public void SetInteger(string name, int value) { ints[name] = value; }
         public int GetInteger(string name) { int v; ints.TryGetValue(name, out v); return v; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float v; floats.TryGetValue(name, out v); return v; }
         public void SetTrigger(string name) { triggers[name] = true; }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
 
-        // Host-facing: true once SetTrigger(name) was called, until ResetTrigger(name).
+        // Host-facing: true once SetTrigger(name) was called.
         public bool GetTrigger(string name) { return triggers.ContainsKey(name); }
     }
 

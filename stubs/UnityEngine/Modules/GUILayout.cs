@@ -7,14 +7,6 @@ namespace UnityEngine
 {
     public class GUILayoutOption
     {
-        internal readonly string kind;
-        internal readonly float value;
-
-        internal GUILayoutOption(string kind, float value)
-        {
-            this.kind = kind;
-            this.value = value;
-        }
     }
 
     public static class GUILayout
@@ -43,7 +35,7 @@ namespace UnityEngine
             labels.Add(text);
         }
 
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption("Height", height); }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
     }
 }

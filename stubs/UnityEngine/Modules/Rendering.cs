@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering types (UnityEngine.Renderer, MeshRenderer, Material, ParticleSystem,
+// Stand-in for Unity's rendering types (UnityEngine.Renderer, Material, ParticleSystem,
 // Canvas, Sprite, Texture2D); the engine can't be had here and nothing is drawn: they keep the state
 // the scripts set and read.
 using System.Runtime.CompilerServices;
@@ -37,10 +37,6 @@ namespace UnityEngine
             }
             set { mat = value; }
         }
-    }
-
-    public class MeshRenderer : Renderer
-    {
     }
 
     public class ParticleSystem : Component
@@ -85,8 +81,6 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture;
-        public Rect rect;
-        public Vector2 pivot;
 
         internal Sprite(string name)
         {
@@ -95,7 +89,7 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite("") { texture = texture, rect = rect, pivot = pivot };
+            return new Sprite("") { texture = texture };
         }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public readonly string url;
         volatile bool done;
         byte[] body = new byte[0];
-        string failure;
         Texture2D tex;
 
         public WWW(string url)
@@ -38,14 +37,11 @@ namespace UnityEngine
                     using (HttpResponseMessage response = await client.GetAsync(uri))
                     {
                         body = await response.Content.ReadAsByteArrayAsync();
-                        if (!response.IsSuccessStatusCode)
-                            failure = (int)response.StatusCode + " " + response.ReasonPhrase;
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                failure = e.Message;
             }
             done = true;
         }
@@ -53,11 +49,6 @@ namespace UnityEngine
         public bool isDone { get { return done; } }
 
         public override bool keepWaiting { get { return !done; } }
-
-        // Null while the request runs or when it succeeded.
-        public string error { get { return done ? failure : null; } }
-
-        public byte[] bytes { get { return done ? body : new byte[0]; } }
 
         public string text { get { return done ? Encoding.UTF8.GetString(body) : ""; } }
 
