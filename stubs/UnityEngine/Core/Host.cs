@@ -314,7 +314,7 @@ namespace UnityEngine
             if (depth > 7) return;
             foreach (FieldInfo f in FieldsOf(target.GetType()))
             {
-                if (f.IsNotSerialized || f.IsInitOnly || f.GetValue(target) != null) continue;
+                if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.GetValue(target) != null) continue;
                 if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
                 Type t = f.FieldType;
                 object v = null;
@@ -332,7 +332,7 @@ namespace UnityEngine
 
         static bool IsSerializableClass(Type t)
         {
-            return t.IsClass && (t.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Object).IsAssignableFrom(t)
+            return t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t)
                 && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType && t != typeof(string)
                 && (t.Namespace == null || !t.Namespace.StartsWith("System"));
         }
