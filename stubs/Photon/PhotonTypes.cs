@@ -167,7 +167,7 @@ public static class ScoreExtensions
 /// <summary>What OnPhotonSerializeView writes to (isWriting) or reads from, in order.</summary>
 public class PhotonStream
 {
-    readonly List<object> data;
+    readonly List<object> data = new List<object>();
     int next;
 
     public bool isWriting { get; private set; }
