@@ -1,6 +1,6 @@
 // Stand-in for small Unity engine services (the engine can't be had here): Application, SceneManagement,
 // UnityAction<T0,T1>, Resources (a name -> asset registry filled by the host), Debug (console output),
-// PlayerPrefs (in memory), UnityEngine.Random (seeded System.Random), attributes and SendMessageOptions.
+// PlayerPrefs (in memory), UnityEngine.Random (seeded System.Random), attributes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -156,6 +156,4 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
-
-    public enum SendMessageOptions { RequireReceiver }
 }

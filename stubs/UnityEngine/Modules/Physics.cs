@@ -166,7 +166,7 @@ namespace UnityEngine
         FreezeAll = 126
     }
 
-    public enum ForceMode { Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Impulse = 1 }
 
     // Mass 1, no gravity, no drag.
     public class Rigidbody : Component
@@ -177,10 +177,7 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            if (mode == ForceMode.Impulse || mode == ForceMode.VelocityChange)
-                velocity += force;
-            else
-                velocity += force * Time.fixedDeltaTime;
+            velocity += force;
         }
 
         internal override void EngineFixedStep(float dt)
