@@ -11,7 +11,6 @@ public class LobbyTests : HostTest
 {
     static Lobby Play() { Scenes.Play("Lobby"); return Object.FindObjectOfType<Lobby>(); }
     static Lobby Reload() { Application.LoadLevel("Lobby"); Host.Frame(); return Object.FindObjectOfType<Lobby>(); }
-    static int Count(InventoryController inv, int id) { return inv.Item.Where(i => i.itemId == id).Sum(i => i.itemValue); }
     static string Sprite(GameObject button) { return button.GetComponent<Image>().sprite.name; }
 
     static void Gender(Lobby l, bool girl)
@@ -162,7 +161,7 @@ public class LobbyTests : HostTest
         l.OnOpenRewardView();
         l.ShowAd();
         Assert.Equal(f == 0, l.rewardView.activeSelf);
-        Assert.Equal(new[] { f, f, f }, new[] { Count(inv, 1), Count(inv, 2), Count(inv, 3) });
+        Assert.Equal(new[] { f, f, f }, new[] { Scenes.Count(inv, 1), Scenes.Count(inv, 2), Scenes.Count(inv, 3) });
         Assert.Equal(f > 0 ? "5" : "", inv.Slots[2].GetComponent<SlotScript>().count.text);
         inv.OnOpenBag();
         Assert.Equal(f > 0, inv.Slots[14].activeSelf);
@@ -170,7 +169,7 @@ public class LobbyTests : HostTest
         AdvertiseService.FiveRes = true;
         AdvertiseService.Show();
         AdvertiseService.Show();
-        Assert.Equal(f + 5, Count(inv, 1));
+        Assert.Equal(f + 5, Scenes.Count(inv, 1));
     }
 
     // Job 8: outside the lobby, five resources go to the game inventory and the arena pays double experience once.
@@ -182,13 +181,13 @@ public class LobbyTests : HostTest
         LocalInArenaTimer timer = Object.FindObjectOfType<LocalInArenaTimer>();
         float e = PlayerPrefs.GetFloat("Exp");
         canvas.OnFiveResButton();
-        Assert.Equal(5, Count(canvas.inventory, 3));
+        Assert.Equal(5, Scenes.Count(canvas.inventory, 3));
         PlayerPrefs.SetFloat("Exp", e + 10);
         timer.OnDoubleExpButton();
         Assert.Equal(e + 20, PlayerPrefs.GetFloat("Exp"));
         PlayerPrefs.SetFloat("Exp", e + 30);
         AdvertiseService.Show();
         Assert.Equal(e + 30, PlayerPrefs.GetFloat("Exp"));
-        Assert.Equal(5, Count(canvas.inventory, 3));
+        Assert.Equal(5, Scenes.Count(canvas.inventory, 3));
     }
 }

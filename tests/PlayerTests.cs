@@ -12,7 +12,7 @@ public class PlayerTests : HostTest
     static PlayerAmoSlot Amo { get { return Object.FindObjectOfType<PlayerAmoSlot>(); } }
     static int Me { get { return PhotonNetwork.player.ID; } }
     static SlotScript Slot(int i) { return Inv.Slots[i].GetComponent<SlotScript>(); }
-    static int Count(int id) { return Inv.Item.Where(i => i.itemId == id).Sum(i => i.itemValue); }
+    static int Count(int id) { return Scenes.Count(Inv, id); }
     static int[] Ids() { return Inv.Item.Select(i => i.itemId).ToArray(); }
     static void Drag(int id, int n = 1) { Inv.AddItem(id, n); Slot(Inv.idSlotUpdate).OnPointerDown(E); }
     static void Equip(int id, int n = 1) { Drag(id, n); Amo.OnDrop(E); }
@@ -40,14 +40,9 @@ public class PlayerTests : HostTest
         NewBeastController b = null;
         Host.Build(() =>
         {
-            GameObject go = Scenes.Go("bear", null, "Beast");
-            go.transform.position = at;
-            go.AddComponent<PhotonView>().ownerId = 99;
-            go.AddComponent<CapsuleCollider>();
-            go.AddComponent<AudioSource>();
-            go.AddComponent<Animator>();
-            go.AddComponent<NavMeshAgent>().enabled = false;
-            b = go.AddComponent<NewBeastController>();
+            b = Scenes.Beast("bear");
+            b.transform.position = at;
+            b.photonView.ownerId = 99;
             b.currHp = 50;
         });
         return b;

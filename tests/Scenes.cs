@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -73,6 +74,24 @@ public static class Scenes
         GameObject go = Go(name, parent, null, t != typeof(GameObject) || active);
         if (t == typeof(GameObject)) return go;
         return go.GetComponent(t) ?? go.AddComponent(t);
+    }
+
+    /// <summary>How many of an item the inventory holds, over all its stacks.</summary>
+    public static int Count(InventoryController inv, int id)
+    {
+        return inv.Item.Where(i => i.itemId == id).Sum(i => i.itemValue);
+    }
+
+    /// <summary>A beast as its prefab holds it: the agent stays off until its owner's Awake.</summary>
+    public static NewBeastController Beast(string name)
+    {
+        GameObject go = Go(name, null, "Beast");
+        go.AddComponent<PhotonView>();
+        go.AddComponent<Animator>();
+        go.AddComponent<AudioSource>();
+        go.AddComponent<CapsuleCollider>();
+        go.AddComponent<NavMeshAgent>().enabled = false;
+        return go.AddComponent<NewBeastController>();
     }
 
     /// <summary>Builds each level's objects when it loads, then asks for the first level.</summary>

@@ -17,7 +17,7 @@ public class WorldTests : HostTest
 
     void Put(int slot, int id, int n) { inv.Item[slot] = game.GetComponent<ItemDatabase>().items[id].Copy(); inv.Item[slot].itemValue = n; }
 
-    int Count(int id) { return inv.Item.Where(i => i.itemId == id).Sum(i => i.itemValue); }
+    int Count(int id) { return Scenes.Count(inv, id); }
 
     static BoxCollider Box(string tag, Vector3 pos, float size = 1, Transform parent = null)
     {
@@ -33,12 +33,7 @@ public class WorldTests : HostTest
     {
         Host.Build(() =>
         {
-            NewBeastController b = Scenes.Add<NewBeastController>("Bear", null, "Beast");
-            b.gameObject.AddComponent<PhotonView>();
-            b.gameObject.AddComponent<Animator>();
-            b.gameObject.AddComponent<AudioSource>();
-            b.gameObject.AddComponent<CapsuleCollider>();
-            b.gameObject.AddComponent<NavMeshAgent>().enabled = false;
+            NewBeastController b = Scenes.Beast("Bear");
             b.waypointer = Scenes.Go("wp", b.transform);
             b.maxHp = 20; b.Damage = 7; b.AttackDistance = 2; b.beastType = type; b.walkSpeed = 2; b.runSpeed = 6;
             Resources.Register("Bear", b.gameObject);
