@@ -67,7 +67,7 @@ public class AdvertiseService : MonoBehaviour {
 
 	/// <summary>
 	/// Shows a rewarded video; only a finished one reaches onRewardedVideoFinished on the registered
-	/// service, so skipped or failed views pay nothing and the flags wait for the next video.
+	/// service; a skipped or failed one clears the waiting flags, so it pays nothing now or later.
 	/// </summary>
 	public static void Show()
 	{
@@ -77,7 +77,9 @@ public class AdvertiseService : MonoBehaviour {
 
 	static void OnShowResult(ShowResult result)
 	{
-		if (result == ShowResult.Finished && instance != null)
+		if (result != ShowResult.Finished)
+			OpenBag = FiveRes = DobleExp = false;
+		else if (instance != null)
 			instance.onRewardedVideoFinished (1, "rewardedVideo");
 	}
 }

@@ -117,6 +117,9 @@ public class CraftController : MonoBehaviour
         woodEx = false;
         metallEx = false;
         stoneEx = false;
+        woodIds.Clear();
+        stoneIds.Clear();
+        metallIds.Clear();
 
 
 
@@ -347,8 +350,8 @@ public class CraftController : MonoBehaviour
 
 
         }
-            // Slot lists and flags are cleared even when nothing was made, so the next craft
-            // starts fresh.
+            // Slot lists and flags are cleared after the timer; Making also starts with empty
+            // lists, so a craft with too little leaves none behind.
             woodIds.Clear();
             metallIds.Clear();
             stoneIds.Clear();

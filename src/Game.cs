@@ -75,8 +75,8 @@ public class Game : Photon.MonoBehaviour
     {
         yield return new WaitForSeconds(3);
         go.transform.position = spawnPoint[Random.Range(0, 2)].position;
-        go.GetComponent<NetworkPlayer>().StarterHungry();
         go.GetComponent<PhotonView>().RPC("OnShowBody", PhotonTargets.AllBuffered);
+        go.GetComponent<NetworkPlayer>().StarterHungry();
         go.GetComponent<PlayerMoveController>().enabled = true;
        
     }

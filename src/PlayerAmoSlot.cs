@@ -43,7 +43,7 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler {
 				if(data.items[id].itemType != Item.ItemType.Amo){
 					UpdatePlayerStats(data.items[id].itemPower, data.items[id].itemType, data.items[id].itemId);
 				}else{
-					UpdatePlayerStats(data.items[id].itemValue, data.items[id].itemType, data.items[id].itemId);
+					UpdatePlayerStats(value, data.items[id].itemType, data.items[id].itemId);
 				}
 				// setCurrAmo is set to 100 after each update, the same value used at the end of
 				// OnDrop and HotDrop.
@@ -90,8 +90,8 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler {
 									DropPlayerAmoSlot (amoSlots [i].item.itemId);
 									Debug.LogWarning("Now:AddItem ");
 									inventory.AddItem (amoSlots [i].item.itemId, amoSlots [i].item.itemValue);
-									PlayerBuild (inventory.dragItem.itemName); 
 									amoSlots [i].UpdateSlot (inventory.dragItem);			
+									PlayerBuild (inventory.dragItem.itemName); 
 									inventory.Slots[inventory.idSlotUpdate].GetComponent<SlotScript>().SlotUpdate();	
 								} else {
 									lastItemId = i;
@@ -232,8 +232,8 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler {
 							nPlayer.setCurrAmo = amoSlots [i].item.itemId;
 							DropPlayerAmoSlot (amoSlots [i].item.itemId);
 							inventory.AddItem (amoSlots [i].item.itemId, amoSlots [i].item.itemValue);
-							PlayerBuild (item.itemName); 
 							amoSlots [i].UpdateSlot (item);			
+							PlayerBuild (item.itemName); 
 							inventory.Slots[inventory.idSlotUpdate].GetComponent<SlotScript>().SlotUpdate();	
 						} else {
 							lastItemId = i;

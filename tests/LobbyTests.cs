@@ -150,7 +150,8 @@ public class LobbyTests : HostTest
         Assert.Equal(Enumerable.Repeat("video", paid ? 0 : n + 1), Advertisement.shown);
     }
 
-    // Job 8: Lobby.ShowAd and the bag and five-resources rewards pay once per finished video only.
+    // Job 8: Lobby.ShowAd and the bag and five-resources rewards pay once per finished video only;
+    // a skipped or failed one leaves nothing waiting (issue 12).
     [Theory, InlineData(ShowResult.Finished), InlineData(ShowResult.Skipped), InlineData(ShowResult.Failed)]
     public void LobbyVideosPayOnlyWhenFinished(ShowResult result)
     {
@@ -170,6 +171,7 @@ public class LobbyTests : HostTest
         AdvertiseService.Show();
         AdvertiseService.Show();
         Assert.Equal(f + 5, Scenes.Count(inv, 1));
+        Assert.Equal(f > 0, inv.Slots[14].activeSelf);
     }
 
     // Job 8: outside the lobby, five resources go to the game inventory and the arena pays double experience once.

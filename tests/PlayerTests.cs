@@ -67,7 +67,7 @@ public class PlayerTests : HostTest
         Assert.Equal(RigidbodyConstraints.FreezeAll, other.GetComponent<Rigidbody>().constraints);
     }
 
-    [Fact] // 10: food -1 per 3 s, starving costs hp, death by a beast, respawn 3 s later
+    [Fact] // 10: food -1 per 3 s, starving costs hp, death by a beast, one respawn 3 s later with one hunger loop (issue 12)
     public void HungerStarvesThenDeathAndRespawn()
     {
         NetworkPlayer me = Scenes.InRoom();
@@ -85,12 +85,15 @@ public class PlayerTests : HostTest
         Assert.False(me.ManModel.activeSelf || me.GetComponent<PlayerMoveController>().enabled);
         Assert.Equal(0, ZPlayerPrefs.GetInt("Level"));
         Host.Run(3.1f);
-        Assert.Equal(new[] { 100f, 50f }, new[] { me.currHp, me.currFood });
+        Assert.Equal(new[] { 100f, 49f }, new[] { me.currHp, me.currFood });
         Assert.True(me.ManModel.activeSelf && me.GetComponent<PlayerMoveController>().enabled && !G.killText.enabled);
-        Assert.Equal(0.5f, G.foodBar.fillAmount, 3);
+        Assert.Equal(0.49f, G.foodBar.fillAmount, 3);
+        Host.Run(6f);
+        Assert.Equal(47f, me.currFood);
+        Assert.Single(PhotonServer.sentRpcs, r => r.method == "OnShowBody");
     }
 
-    [Fact] // 11: equip, replace (old item back), armour cuts damage, eat, craft back, saved and restored
+    [Fact] // 11: equip, replace (old item back), armour cuts damage, eat, craft back, saved and restored (arrows with their count)
     public void EquipmentReplacesEatsReturnsAndRestores()
     {
         NetworkPlayer me = Scenes.InRoom();
@@ -119,12 +122,13 @@ public class PlayerTests : HostTest
         Equip(1, 3);
         Assert.Equal(3, Count(1));
         Assert.Equal(new[] { 10f, 6f }, new[] { me.Damage, me.Armor });
+        Equip(14, 25);
         Application.LoadLevel("Game");
         Host.Frame();
         Host.Frame();
         me = GameObject.Find("me").GetComponent<NetworkPlayer>();
         Assert.Equal(new[] { 0, 11 }, new[] { Amo.amoSlots[3].item.itemId, Amo.amoSlots[1].item.itemId });
-        Assert.Equal(new[] { 10f, 6f }, new[] { me.Damage, me.Armor });
+        Assert.Equal(new[] { 10f, 6f, 25f }, new[] { me.Damage, me.Armor, me.currAmo });
         Assert.True(me.playerAmo[11].activeSelf && me.playerAmo[1].activeSelf);
     }
 

@@ -44,7 +44,7 @@ public class WorldTests : HostTest
         return GameObject.FindWithTag("Beast").GetComponent<NewBeastController>();
     }
 
-    [Fact] // 15: the 3 s bar, needs taken across stacks, crafted item added; too little takes and makes nothing; meat cooks
+    [Fact] // 15: the 3 s bar, needs taken across stacks, crafted item added; too little takes and makes nothing, and leaves no slots for the next craft (issue 12); meat cooks
     public void CraftingTakesNeedsAndMakesTheItem()
     {
         Start();
@@ -64,13 +64,17 @@ public class WorldTests : HostTest
         Assert.False(craft.makingBar.activeSelf);
         Host.Run(3.1f);
         Assert.Equal(new[] { 10, 10, 1 }, new[] { Count(1), Count(3), Count(7) });
+        Put(3, 2, 40); Put(5, 1, 60); Put(6, 3, 60);
+        craft.MakingButt(1);
+        Host.Run(3.1f);
+        Assert.Equal(new[] { 10, 20, 40 }, new[] { Count(1), Count(3), Count(2) });
         inv.AddItem(5, 2);
         craft.MakingMeat();
         Host.Run(3.1f);
         Assert.Equal(new[] { 1, 1 }, new[] { Count(5), Count(16) });
     }
 
-    [Fact] // 16: a campfire in slot 2 is placed red/green on "Arena", Attack finishes it, it is sent and used; a later player gets the list
+    [Fact] // 16: a campfire dropped on a wall in slot 2 (issue 12) is placed red/green on "Arena", Attack finishes it, it is sent and used; a later player gets the list
     public void BuildingIsPlacedSentAndUsed()
     {
         Start();
@@ -90,6 +94,9 @@ public class WorldTests : HostTest
         });
         PlayerAmoSlot amo = GameObject.FindWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
         BoxCollider ground = Box("Untagged", new Vector3(0, 0, 3));
+        Put(5, 18, 1);
+        inv.Slots[5].GetComponent<SlotScript>().OnPointerDown(new PointerEventData());
+        amo.OnDrop(new PointerEventData());
         Put(2, 12, 1);
         inv.Slots[2].GetComponent<SlotScript>().OnPointerDown(new PointerEventData());
         amo.OnDrop(new PointerEventData());
@@ -109,7 +116,7 @@ public class WorldTests : HostTest
         Assert.Equal(new Vector3(0, 0, 2.5f), b.transform.position);
         Assert.Single(PhotonServer.sentRpcs, x => x.method == "OnBuilding" && x.target == PhotonTargets.Others && x.player == null);
         Assert.Equal(-1, amo.amoSlots[2].item.itemId);
-        Assert.Equal(0, Count(12));
+        Assert.Equal(new[] { 0, 1 }, new[] { Count(12), Count(18) });
         Assert.False(me.ManAnimator.GetBool("Attack"));
         PhotonPlayer bob = PhotonServer.AddPlayer("Bob");
         Host.Run(0.1f);
