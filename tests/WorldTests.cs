@@ -231,16 +231,19 @@ public class WorldTests : HostTest
         Assert.Single(GameObject.FindGameObjectsWithTag("Beast"));
     }
 
-    [Fact] // 20: the stat list ranks players by Photon score with their arena score, live only while open; the timer shows the score
+    [Fact] // 20: the stat list ranks players by Photon score with their arena score (sent through the stream, issue 13), live only while open; the timer shows the score
     public void ArenaStatsFollowScores()
     {
         PhotonNetwork.playerName = "Me";
         Start("Arena");
         PhotonPlayer bob = PhotonServer.AddPlayer("Bob");
         bob.SetScore(3);
-        PhotonServer.Instantiate(bob, "Player", Vector3.zero, Quaternion.identity).GetComponent<NetworkPlayer>().ArenaScore = 15;
+        NetworkPlayer other = PhotonServer.Instantiate(bob, "Player", Vector3.zero, Quaternion.identity).GetComponent<NetworkPlayer>();
+        PhotonServer.Serialize(other.photonView, false, false, false, 0, 4f, false, 100f, false, 15f);
         me.ArenaScore = 5;
         PhotonNetwork.player.SetScore(1);
+        Host.Run(0.1f);
+        Assert.Equal(new[] { 4f, 5f }, new[] { other.level, (float)PhotonServer.Serialized(me.photonView)[8] });
         ArenaStatList l = Scenes.Add<ArenaStatList>("Stats");
         l.statList = Scenes.Go("list", null, null, false);
         l.playerNames = Enumerable.Range(0, 3).Select(i => Scenes.Add<Text>("n", l.transform).gameObject).ToArray();

@@ -1,7 +1,8 @@
 // Stand-in for Photon Unity Networking (classic) and its game servers (neither can be had here):
 // PhotonNetwork with the "server" kept in process for one local client. Requests change the state at
 // once; the callbacks PUN would send are queued and delivered by name to every MonoBehaviour of every
-// active scene object on a later frame, after a level load asked for in the same frame took effect.
+// active scene object on a later frame, after a level load asked for in the same frame took effect;
+// ten times a second the views in a room run OnPhotonSerializeView.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,6 +27,9 @@ public static class PhotonNetwork
     static Room currentRoom;
     static PhotonPlayer local;
     static int lastViewId;
+    // PUN's default sendRateOnSerialize: ten serialize passes a second.
+    const float SerializeInterval = 0.1f;
+    static float nextSerialize;
 
     public static bool offlineMode;
     /// <summary>When true, connecting (or getting back to the master) joins the lobby: OnJoinedLobby
@@ -37,6 +41,7 @@ public static class PhotonNetwork
     {
         Host.OnReset(Reset);
         Host.FrameStarted += Deliver;
+        Host.FrameStarted += Serialize;
         Reset();
     }
 
@@ -50,6 +55,7 @@ public static class PhotonNetwork
         currentRoom = null;
         local = new PhotonPlayer(true, -1, "");
         lastViewId = 1000;
+        nextSerialize = 0f;
         offlineMode = false;
         autoJoinLobby = true;
     }
@@ -66,6 +72,23 @@ public static class PhotonNetwork
         queue.RemoveAll(c => c.frame < Time.frameCount);
         foreach (Callback c in due)
             Host.CallOnAll(c.method, c.args);
+    }
+
+    /// <summary>Ten times a second in a room: the scripts of each view this client owns write its
+    /// state, kept as the view's latest state; each other client's view reads what its owner wrote.</summary>
+    static void Serialize()
+    {
+        if (currentRoom == null || Time.time < nextSerialize) return;
+        nextSerialize = Time.time + SerializeInterval;
+        foreach (PhotonView view in Host.SceneComponents<PhotonView>())
+        {
+            if (view.isMine) view.written = view.Serialize(new PhotonStream(true, null));
+            else if (view.received != null)
+            {
+                view.Serialize(new PhotonStream(false, view.received));
+                view.received = null;
+            }
+        }
     }
 
     static object CodeAndMsg(short code, string message)

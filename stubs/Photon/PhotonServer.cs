@@ -1,7 +1,7 @@
 // Stand-in for Photon Unity Networking (classic) and its game servers (neither can be had here):
 // PhotonServer, the in-process "server" the host and the tests drive - reachability, rooms held by
-// other players, other players joining/leaving the current room, their networked objects, and the
-// RPCs this client sent.
+// other players, other players joining/leaving the current room, their networked objects and the
+// state they serialize, and the RPCs and state this client sent.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -57,6 +57,19 @@ public static class PhotonServer
         r.Join(p);
         PhotonNetwork.Post(0, "OnPhotonPlayerConnected", p);
         return p;
+    }
+
+    /// <summary>The values another client's copy of a view it owns writes; this client's copy reads
+    /// them, in order, on the next serialize pass.</summary>
+    public static void Serialize(PhotonView view, params object[] values)
+    {
+        view.received = values;
+    }
+
+    /// <summary>What this client's own view wrote on the last serialize pass (null before it).</summary>
+    public static object[] Serialized(PhotonView view)
+    {
+        return view.written;
     }
 
     /// <summary>Another player's networked object: its PhotonViews are owned by that player.</summary>

@@ -167,10 +167,17 @@ public static class ScoreExtensions
 /// <summary>What OnPhotonSerializeView writes to (isWriting) or reads from, in order.</summary>
 public class PhotonStream
 {
-    readonly List<object> data = new List<object>();
+    internal readonly List<object> data = new List<object>();
     int next;
 
     public bool isWriting { get; private set; }
+
+    /// <summary>A writing stream, or a reading one holding another client's values.</summary>
+    internal PhotonStream(bool write, object[] values)
+    {
+        isWriting = write;
+        if (values != null) data.AddRange(values);
+    }
 
     public void SendNext(object obj) { data.Add(obj); }
 

@@ -1,5 +1,6 @@
 // Stand-in for Photon Unity Networking (classic) and its game servers (neither can be had here):
-// PhotonView (owner, isMine, RPCs run on the view's GameObject) and Photon.MonoBehaviour.
+// PhotonView (owner, isMine, RPCs and OnPhotonSerializeView run on the view's GameObject) and
+// Photon.MonoBehaviour.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -11,6 +12,11 @@ public class PhotonView : UnityEngine.MonoBehaviour
     public int ownerId;
 
     public PhotonPlayer owner { get { return PhotonPlayer.Find(ownerId); } }
+
+    /// <summary>What this client's scripts wrote on the last serialize pass (own views only).</summary>
+    internal object[] written;
+    /// <summary>What the owner's client wrote, read on the next serialize pass (other clients' views).</summary>
+    internal object[] received;
 
     public bool isMine
     {
@@ -42,6 +48,18 @@ public class PhotonView : UnityEngine.MonoBehaviour
         }
         if (!found)
             Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + method + "\" marked with the [PunRPC] attribute and taking " + args.Length + " argument(s).");
+    }
+
+    /// <summary>Calls OnPhotonSerializeView on every MonoBehaviour of this GameObject that has one,
+    /// all with the same stream; returns what the stream holds afterwards.</summary>
+    internal object[] Serialize(PhotonStream stream)
+    {
+        foreach (UnityEngine.MonoBehaviour behaviour in GetComponents<UnityEngine.MonoBehaviour>())
+        {
+            MethodInfo m = Host.FindMethod(behaviour.GetType(), "OnPhotonSerializeView");
+            if (m != null) Host.Invoke(behaviour, m, new object[] { stream, new PhotonMessageInfo() });
+        }
+        return stream.data.ToArray();
     }
 
     static MethodInfo FindRpc(Type type, string method, int argCount)
