@@ -6,5 +6,5 @@ using UnityEngine;
 /// </summary>
 public class ResourceController : MonoBehaviour {
 
-    public int resCount = 10;
+	public int resCount = 10;
 }
