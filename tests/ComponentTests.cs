@@ -158,7 +158,7 @@ public class ComponentTests : HostTest
         Assert.IsType<GameSparksTimer>(p.GetTimer());
         string mac = Convert.ToBase64String(new HMACSHA256(Encoding.UTF8.GetBytes("key")).ComputeHash(Encoding.UTF8.GetBytes("msg")));
         Assert.Equal(mac, p.MakeHmac("msg", "key"));
-        Assert.Equal("ws://gs/x", p.GetSocket("ws://gs/x", null, null, null, null).Url);
+        Assert.IsType<GameSparksWebSocket>(p.GetSocket("ws://gs/x", null, null, null, null));
         GameSparksSettings.PreviewBuild = false;
         Host.Frame();
         Assert.Empty(GUILayout.labels);

@@ -40,8 +40,8 @@ public class WorldTests : HostTest
         });
         me.spawnTroller.beastNames = new[] { "Bear" };
         me.spawnTroller.maxBeasts = 1;
-        Assert.True(Host.RunUntil(() => GameObject.FindWithTag("Beast") != null, 11));
-        return GameObject.FindWithTag("Beast").GetComponent<NewBeastController>();
+        Assert.True(Host.RunUntil(() => GameObject.FindGameObjectWithTag("Beast") != null, 11));
+        return GameObject.FindGameObjectWithTag("Beast").GetComponent<NewBeastController>();
     }
 
     [Fact] // 15: the 3 s bar, needs taken across stacks, crafted item added; too little takes and makes nothing; meat cooks
@@ -84,11 +84,11 @@ public class WorldTests : HostTest
             t.fire = Scenes.Go("fire", t.transform, null, false);
             t.gameObject.AddComponent<BuildingId>().enabled = false;
             Resources.Register("Campfire", t.gameObject);
-            PlayerAmoSlot a = GameObject.FindWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
+            PlayerAmoSlot a = GameObject.FindGameObjectWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
             a.buildingPrefabs = new[] { t.gameObject };
             a.buldingNames = new[] { "campfire" };
         });
-        PlayerAmoSlot amo = GameObject.FindWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
+        PlayerAmoSlot amo = GameObject.FindGameObjectWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
         BoxCollider ground = Box("Untagged", new Vector3(0, 0, 3));
         Put(2, 12, 1);
         inv.Slots[2].GetComponent<SlotScript>().OnPointerDown(new PointerEventData());
@@ -238,7 +238,7 @@ public class WorldTests : HostTest
         l.statList = Scenes.Go("list", null, null, false);
         l.playerNames = Enumerable.Range(0, 3).Select(i => Scenes.Add<Text>("n", l.transform).gameObject).ToArray();
         foreach (GameObject n in l.playerNames) { Scenes.Add<Text>("s", n.transform); Scenes.Add<Text>("a", n.transform); }
-        System.Func<string> rows = () => string.Join("|", l.playerNames.Select(n => string.Join(",", n.GetComponentsInChildren<Text>().Select(t => t.text))));
+        System.Func<string> rows = () => string.Join("|", l.playerNames.Select(n => string.Join(",", n.GetComponentsInChildren<Text>(true).Select(t => t.text))));
         Host.Frame();
         Assert.Equal("Bob,3,15|Me,1,5|,,", rows());
         l.OnOpenStat();

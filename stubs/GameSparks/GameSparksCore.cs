@@ -1,7 +1,7 @@
 // Stand-ins for the GameSparks SDK (a hosted backend service, not rebuilt here): the types the project's
 // DefaultPlatform and GameSparksUnity scripts compile against. The timer is empty (nothing calls it), the
-// web socket only keeps what it was given (no connection is made), MakeHmac is computed for real
-// (HMAC-SHA256 of the UTF-8 text with the UTF-8 secret, base64).
+// web socket is empty (no connection is made), MakeHmac is computed for real (HMAC-SHA256 of the UTF-8
+// text with the UTF-8 secret, base64).
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -40,18 +40,14 @@ namespace GameSparks.Core
 
     public interface IGameSparksWebSocket
     {
-        string Url { get; }
     }
 
-    // Keeps the address it was given, for the host to inspect; opens no connection.
+    // Opens no connection.
     public class GameSparksWebSocket : IGameSparksWebSocket
     {
-        public string Url { get; private set; }
-
         public void Initialize(string url, Action<string> messageReceived, Action closed, Action opened,
             Action<string> error)
         {
-            Url = url;
         }
     }
 

@@ -72,8 +72,6 @@ public class RoomInfo
 public class Room : RoomInfo
 {
     public string[] propertiesListedInLobby { get; private set; }
-    public new bool open { get { return base.open; } set { base.open = value; } }
-    public new bool visible { get { return base.visible; } set { base.visible = value; } }
     public override int playerCount { get { return players.Count; } }
     internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
     internal readonly List<SentRpc> buffer = new List<SentRpc>();

@@ -35,8 +35,6 @@ namespace SmartLocalization
                     GameObject go = new GameObject("LanguageManager");
                     DontDestroyOnLoad(go);
                     instance = go.AddComponent<LanguageManager>();
-                    if (instance.texts == null)
-                        instance.Load("en");
                 }
                 return instance;
             }

@@ -98,7 +98,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
@@ -141,18 +140,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            if (name.Contains("/"))
-            {
-                string[] parts = name.Trim('/').Split('/');
-                foreach (GameObject go in Host.LiveObjects())
-                {
-                    if (go.transform.parentT != null || go.name != parts[0] || !go.activeInHierarchy) continue;
-                    Transform t = go.transform;
-                    for (int i = 1; i < parts.Length && t != null; i++) t = t.Find(parts[i]);
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
             foreach (GameObject go in Host.LiveObjects())
                 if (go.name == name && go.activeInHierarchy) return go;
             return null;
@@ -163,7 +150,6 @@ namespace UnityEngine
                 if (go.tag == tag && go.activeInHierarchy) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             var list = new List<GameObject>();

@@ -53,7 +53,7 @@ namespace UnityEngine
 
             clock += dt;
             Time.time = (float)clock;
-            Time.deltaTime = Time.smoothDeltaTime = Time.fixedDeltaTime = dt;
+            Time.deltaTime = Time.smoothDeltaTime = dt;
             Time.frameCount++;
 
             if (FrameStarted != null)
@@ -126,7 +126,6 @@ namespace UnityEngine
             pendingLevel = null;
             clock = 0;
             Time.time = Time.deltaTime = Time.smoothDeltaTime = 0f;
-            Time.fixedDeltaTime = 0.02f;
             Time.frameCount = 0;
             Resources.Clear();
             PlayerPrefs.DeleteAll();
@@ -315,7 +314,7 @@ namespace UnityEngine
             foreach (FieldInfo f in FieldsOf(target.GetType()))
             {
                 if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.GetValue(target) != null) continue;
-                if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+                if (!f.IsPublic) continue;
                 Type t = f.FieldType;
                 object v = null;
                 if (t.IsArray && t.GetArrayRank() == 1) v = Array.CreateInstance(t.GetElementType(), 0);
@@ -368,7 +367,7 @@ namespace UnityEngine
         static bool Ready(Coroutine co)
         {
             object w = co.wait;
-            if (w is WaitForFixedUpdate || w is Coroutine) return false;
+            if (w is WaitForFixedUpdate) return false;
             if (w is WaitForSeconds) return clock + 1e-6 >= co.resumeAt;
             if (w is CustomYieldInstruction)
             {
@@ -386,30 +385,14 @@ namespace UnityEngine
             catch (Exception e) { LogException(e); more = false; }
             if (!more || co.done)
             {
-                Finish(co);
+                co.done = true;
                 return;
             }
             object y = co.routine.Current;
             co.yieldFrame = Time.frameCount;
             co.yieldFixedPass = fixedPass;
             if (y is WaitForSeconds) co.resumeAt = clock + ((WaitForSeconds)y).seconds;
-            if (y is IEnumerator)
-                y = StartCoroutine(co.owner, (IEnumerator)y);
-            if (y is Coroutine)
-            {
-                var child = (Coroutine)y;
-                if (child.done) y = null;
-                else child.waiter = co;
-            }
             co.wait = y;
-        }
-
-        static void Finish(Coroutine co)
-        {
-            co.done = true;
-            Coroutine w = co.waiter;
-            co.waiter = null;
-            if (w != null && !w.done) Step(w);
         }
 
         internal static void StopCoroutines(MonoBehaviour owner, Coroutine which, IEnumerator routine)
@@ -424,17 +407,6 @@ namespace UnityEngine
         internal static void QueueDestroy(Object o)
         {
             if (o == null) return;
-            if (o is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject instead.");
-                return;
-            }
-            GameObject g = o as GameObject ?? (o is Component ? ((Component)o).go : null);
-            if (g != null && !g.InScene)
-            {
-                Debug.LogError("Destroying assets is not permitted.");
-                return;
-            }
             if (!pendingDestroy.Contains(o)) pendingDestroy.Add(o);
         }
 
@@ -501,13 +473,7 @@ namespace UnityEngine
         internal static Object CloneObject(Object original, Vector3? pos, Quaternion? rot, Action<GameObject> beforeAwake)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original is Component ? ((Component)original).go : null);
-            if (src == null)
-            {
-                Object copy = original.ShallowClone();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject src = original as GameObject ?? ((Component)original).go;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject clone = null;
             Build(() =>
@@ -592,15 +558,6 @@ namespace UnityEngine
                 foreach (DictionaryEntry e in (IDictionary)v) nd[CopyValue(e.Key, map)] = CopyValue(e.Value, map);
                 return nd;
             }
-            if (IsSerializableClass(t))
-            {
-                object n = RuntimeHelpers.GetUninitializedObject(t);
-                map[v] = n;
-                for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
-                    foreach (FieldInfo f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        f.SetValue(n, CopyValue(f.GetValue(v), map));
-                return n;
-            }
             return v;
         }
     }
@@ -610,7 +567,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float smoothDeltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; internal set; } = 0.02f;
         public static int frameCount { get; internal set; }
     }
 
@@ -632,7 +588,6 @@ namespace UnityEngine
         internal object wait;
         internal int yieldFrame, yieldFixedPass;
         internal double resumeAt;
-        internal Coroutine waiter;
     }
 
     // A yield instruction that holds the coroutine while keepWaiting is true (WWW derives from it).

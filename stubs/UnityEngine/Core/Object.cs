@@ -25,8 +25,6 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        internal Object ShallowClone() { return (Object)MemberwiseClone(); }
-
         public static void Destroy(Object obj) { Host.QueueDestroy(obj); }
 
         public static void DontDestroyOnLoad(Object target)

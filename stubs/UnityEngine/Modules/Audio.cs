@@ -1,5 +1,5 @@
 // Stand-in for Unity's audio module (UnityEngine.AudioSource, AudioClip, AudioListener); the engine
-// can't be had here and nothing is heard: sources only keep their settings.
+// can't be had here and nothing is heard: sources play nothing.
 namespace UnityEngine
 {
     public class AudioClip : Object

@@ -35,7 +35,6 @@ namespace UnityEngine
                     mat = new Material(mat) { owner = this };
                 return mat;
             }
-            set { mat = value; }
         }
     }
 

@@ -1,7 +1,6 @@
-// Stand-in for Unity's UnityEngine.WWW (the engine can't be had here): a real HTTP GET (or a file read
-// for file:// URLs) started at construction; a coroutine yielding it waits until it is done.
+// Stand-in for Unity's UnityEngine.WWW (the engine can't be had here): a real HTTP GET started at
+// construction; a coroutine yielding it waits until it is done.
 using System;
-using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -28,16 +27,9 @@ namespace UnityEngine
             try
             {
                 Uri uri = new Uri(url);
-                if (uri.IsFile)
+                using (HttpResponseMessage response = await client.GetAsync(uri))
                 {
-                    body = File.ReadAllBytes(uri.LocalPath);
-                }
-                else
-                {
-                    using (HttpResponseMessage response = await client.GetAsync(uri))
-                    {
-                        body = await response.Content.ReadAsByteArrayAsync();
-                    }
+                    body = await response.Content.ReadAsByteArrayAsync();
                 }
             }
             catch (Exception)
