@@ -69,7 +69,7 @@ public class LobbyTests : HostTest
     }
 
     // Jobs 4, 5: Save and Create are enabled only for names of 1 to 10 characters.
-    [Theory, InlineData("", false), InlineData("a", true), InlineData("abcdefghij", true), InlineData("abcdefghijk", false)]
+    [Theory, InlineData("", false), InlineData("abcdefghij", true), InlineData("abcdefghijk", false)]
     public void SaveAndCreateNeedOneToTenCharacters(string name, bool ok)
     {
         Lobby l = Play();

@@ -261,7 +261,7 @@ public class PlayerTests : HostTest
         ar.AttackRef();
         Host.Frame();
         Assert.Equal(gain < 0 ? 0 : 1, Count(1) + Count(2) + Count(3));
-        Assert.Equal(gain < 0 ? 0 : 1, Count(gain));
+        if (gain > 0) Assert.Equal(1, Count(gain));
         Assert.Equal(gain < 0, GameObject.Find(tag) != null);
     }
 

@@ -49,8 +49,8 @@ public class RoomInfo
     public string name { get; private set; }
     public virtual int playerCount { get { return count; } }
     public byte maxPlayers { get; private set; }
-    public bool open { get; protected set; }
-    public bool visible { get; protected set; }
+    public bool open { get; private set; }
+    public bool visible { get; private set; }
     public Hashtable customProperties { get; private set; }
     readonly int count;
 
