@@ -67,12 +67,15 @@ public class AdvertiseService : MonoBehaviour {
 
 	/// <summary>
 	/// Shows a rewarded video; only a finished one reaches onRewardedVideoFinished on the registered
-	/// service; a skipped or failed one clears the waiting flags, so it pays nothing now or later.
+	/// service; a skipped or failed one, or none ready, clears the waiting flags, so it pays nothing
+	/// now or later.
 	/// </summary>
 	public static void Show()
 	{
 		if (Advertisement.IsReady ("rewardedVideo"))
 			Advertisement.Show ("rewardedVideo", new ShowOptions { resultCallback = OnShowResult });
+		else
+			OpenBag = FiveRes = DobleExp = false;
 	}
 
 	static void OnShowResult(ShowResult result)

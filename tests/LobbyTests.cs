@@ -174,6 +174,21 @@ public class LobbyTests : HostTest
         Assert.Equal(f > 0, inv.Slots[14].activeSelf);
     }
 
+    // Job 8: rewards pressed with no video ready are dropped: a later finished video in the lobby
+    // pays no bag and no double experience, and nothing throws (issue 17).
+    [Fact]
+    public void RewardsPressedWithNoVideoReadyPayNothingLater()
+    {
+        Scenes.InRoom("Arena");
+        Advertisement.ready = false;
+        Object.FindObjectOfType<LocalInArenaTimer>().OnDoubleExpButton();
+        Lobby l = Reload();
+        l.inventory.OnOpenBag();
+        Advertisement.ready = true;
+        AdvertiseService.Show();
+        Assert.False(l.inventory.Slots[14].activeSelf);
+    }
+
     // Job 8: outside the lobby, five resources go to the game inventory and the arena pays double experience once.
     [Fact]
     public void ArenaVideosPayFiveResourcesAndDoubleExp()
