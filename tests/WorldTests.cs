@@ -123,6 +123,44 @@ public class WorldTests : HostTest
         Assert.Single(PhotonServer.sentRpcs, x => x.method == "OnBuilding" && x.player == bob);
     }
 
+    [Fact] // 16: a roof dropped while a foundation is placed: Attack on "Roof" finishes the roof, sends it once and uses one roof (issue 18)
+    public void RoofReplacingAFoundationIsBuilt()
+    {
+        Start();
+        Host.Build(() =>
+        {
+            BuildingModelController f = Scenes.Add<BuildingModelController>("Foundation");
+            f.gameObject.AddComponent<Renderer>();
+            f.gameObject.AddComponent<BuildingId>();
+            f.chekPoinsts = new[] { f.transform, f.transform, f.transform, f.transform };
+            f.llider = new BoxCollider[0];
+            BuildingForBaseController r = Scenes.Add<BuildingForBaseController>("Roof");
+            r.rnd = r.gameObject.AddComponent<Renderer>();
+            r.gameObject.AddComponent<BuildingId>();
+            r.llider = new Collider[0];
+            Resources.Register("Foundation", f.gameObject);
+            Resources.Register("Roof", r.gameObject);
+            PlayerAmoSlot a = GameObject.FindGameObjectWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
+            a.buildingPrefabs = new[] { f.gameObject, r.gameObject };
+            a.buldingNames = new[] { "foundation", "roof" };
+        });
+        PlayerAmoSlot amo = GameObject.FindGameObjectWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
+        Box("Roof", new Vector3(0, 0, 3));
+        Put(2, 17, 1); Put(3, 22, 1); Put(4, 22, 1);
+        inv.Slots[2].GetComponent<SlotScript>().OnPointerDown(new PointerEventData());
+        amo.OnDrop(new PointerEventData());
+        Host.Run(0.1f);
+        inv.Slots[3].GetComponent<SlotScript>().OnPointerDown(new PointerEventData());
+        amo.OnDrop(new PointerEventData());
+        Host.Run(0.1f);
+        GameObject roof = me.build;
+        CrossPlatformInputManager.SetButtonDown("Attack");
+        Host.Run(0.1f);
+        Assert.Null(roof.GetComponent<BuildingForBaseController>());
+        Assert.Single(PhotonServer.sentRpcs, x => x.method == "OnBuilding");
+        Assert.Equal(new[] { 1, 0, 22 }, new[] { Count(17), Count(22), amo.amoSlots[2].item.itemId });
+    }
+
     [Fact] // 17: input moves and turns the own player, Run set, Jump only from ground, Attack swings, ChangeBody swaps bodies
     public void MovementFollowsInput()
     {

@@ -70,8 +70,11 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        // On a destroyed object it throws, as the engine does.
         public Component GetComponent(Type type)
         {
+            if (destroyed)
+                throw new InvalidOperationException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
