@@ -19,6 +19,11 @@ public class WorldTests : HostTest
 
     int Count(int id) { return Scenes.Count(inv, id); }
 
+    static PlayerAmoSlot Amo { get { return GameObject.FindGameObjectWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>(); } }
+
+    // Picks up the item in an inventory slot and drops it on the equipment panel.
+    void Equip(int slot) { inv.Slots[slot].GetComponent<SlotScript>().OnPointerDown(new PointerEventData()); Amo.OnDrop(new PointerEventData()); }
+
     static BoxCollider Box(string tag, Vector3 pos, float size = 1, Transform parent = null)
     {
         BoxCollider b = Scenes.Add<BoxCollider>(tag, parent, tag);
@@ -88,18 +93,14 @@ public class WorldTests : HostTest
             t.fire = Scenes.Go("fire", t.transform, null, false);
             t.gameObject.AddComponent<BuildingId>().enabled = false;
             Resources.Register("Campfire", t.gameObject);
-            PlayerAmoSlot a = GameObject.FindGameObjectWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
-            a.buildingPrefabs = new[] { t.gameObject };
-            a.buldingNames = new[] { "campfire" };
+            Amo.buildingPrefabs = new[] { t.gameObject };
+            Amo.buldingNames = new[] { "campfire" };
         });
-        PlayerAmoSlot amo = GameObject.FindGameObjectWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
         BoxCollider ground = Box("Untagged", new Vector3(0, 0, 3));
         Put(5, 18, 1);
-        inv.Slots[5].GetComponent<SlotScript>().OnPointerDown(new PointerEventData());
-        amo.OnDrop(new PointerEventData());
+        Equip(5);
         Put(2, 12, 1);
-        inv.Slots[2].GetComponent<SlotScript>().OnPointerDown(new PointerEventData());
-        amo.OnDrop(new PointerEventData());
+        Equip(2);
         Host.Run(0.1f);
         GameObject b = me.build;
         Renderer r = b.GetComponent<Renderer>();
@@ -107,7 +108,7 @@ public class WorldTests : HostTest
         ground.tag = "Arena";
         Host.Run(0.1f);
         Assert.Equal(Color.green, r.material.color);
-        Assert.Equal(12, amo.amoSlots[2].item.itemId);
+        Assert.Equal(12, Amo.amoSlots[2].item.itemId);
         CrossPlatformInputManager.SetButtonDown("Attack");
         Host.Run(0.1f);
         Assert.Null(b.GetComponent<BuildingOnTerraController>());
@@ -115,7 +116,7 @@ public class WorldTests : HostTest
         Assert.Equal(Color.white, r.material.color);
         Assert.Equal(new Vector3(0, 0, 2.5f), b.transform.position);
         Assert.Single(PhotonServer.sentRpcs, x => x.method == "OnBuilding" && x.target == PhotonTargets.Others && x.player == null);
-        Assert.Equal(-1, amo.amoSlots[2].item.itemId);
+        Assert.Equal(-1, Amo.amoSlots[2].item.itemId);
         Assert.Equal(new[] { 0, 1 }, new[] { Count(12), Count(18) });
         Assert.False(me.ManAnimator.GetBool("Attack"));
         PhotonPlayer bob = PhotonServer.AddPlayer("Bob");
@@ -140,25 +141,21 @@ public class WorldTests : HostTest
             r.llider = new Collider[0];
             Resources.Register("Foundation", f.gameObject);
             Resources.Register("Roof", r.gameObject);
-            PlayerAmoSlot a = GameObject.FindGameObjectWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
-            a.buildingPrefabs = new[] { f.gameObject, r.gameObject };
-            a.buldingNames = new[] { "foundation", "roof" };
+            Amo.buildingPrefabs = new[] { f.gameObject, r.gameObject };
+            Amo.buldingNames = new[] { "foundation", "roof" };
         });
-        PlayerAmoSlot amo = GameObject.FindGameObjectWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
         Box("Roof", new Vector3(0, 0, 3));
         Put(2, 17, 1); Put(3, 22, 1); Put(4, 22, 1);
-        inv.Slots[2].GetComponent<SlotScript>().OnPointerDown(new PointerEventData());
-        amo.OnDrop(new PointerEventData());
+        Equip(2);
         Host.Run(0.1f);
-        inv.Slots[3].GetComponent<SlotScript>().OnPointerDown(new PointerEventData());
-        amo.OnDrop(new PointerEventData());
+        Equip(3);
         Host.Run(0.1f);
         GameObject roof = me.build;
         CrossPlatformInputManager.SetButtonDown("Attack");
         Host.Run(0.1f);
         Assert.Null(roof.GetComponent<BuildingForBaseController>());
         Assert.Single(PhotonServer.sentRpcs, x => x.method == "OnBuilding");
-        Assert.Equal(new[] { 1, 0, 22 }, new[] { Count(17), Count(22), amo.amoSlots[2].item.itemId });
+        Assert.Equal(new[] { 1, 0, 22 }, new[] { Count(17), Count(22), Amo.amoSlots[2].item.itemId });
     }
 
     [Fact] // 17: input moves and turns the own player, Run set, Jump only from ground, Attack swings, ChangeBody swaps bodies
