@@ -58,7 +58,7 @@ public class BeastController : Photon.MonoBehaviour
 
     IEnumerator ChekPlayerCount()
     {
-        while(true)
+        while(!isDie)
         {
             playerPos = GameObject.FindGameObjectsWithTag("Player");
             for (int i = 0; i < playerPos.Length; i++)
@@ -127,8 +127,9 @@ public class BeastController : Photon.MonoBehaviour
             asists.Add(who);
         }
 
-        if (photonView.isMine)
-            currHp -= damage;
+        // Every client lowers hp, so a client that does not own the beast sees the killing hit too;
+        // the owner's synced hp still overwrites it.
+        currHp -= damage;
 
         if (currHp <= 0)
         {
@@ -209,6 +210,7 @@ public class BeastController : Photon.MonoBehaviour
                                     Chase(playerPos[i].transform);
                                 }
                             }
+                            break;
                         }
                         else
                         {
@@ -332,11 +334,11 @@ public class BeastController : Photon.MonoBehaviour
                 if (hit.collider.CompareTag("Arena"))
                 {
                     NavMeshHit hitWay;
-                    NavMesh.SamplePosition(hit.point, out hitWay, 1, 1);
-
-
-                    randomPath = hitWay.position;
-                    searchWay = true;
+                    if (NavMesh.SamplePosition(hit.point, out hitWay, 1, 1))
+                    {
+                        randomPath = hitWay.position;
+                        searchWay = true;
+                    }
                 }
             }
         }

@@ -39,6 +39,9 @@ public class BuildingModelController : MonoBehaviour {
 		{
 			if (!buildIt) 
 			{
+				// Red until all four checkpoints see "Arena" ground in this pass.
+				nPlayer.canBuild = false;
+				rnd.material.color = Color.red;
 				RaycastHit hitOne;
 
 				if (Physics.Raycast (chekPoinsts [0].position, Vector3.down, out hitOne, 0.75f)) 
@@ -46,8 +49,6 @@ public class BuildingModelController : MonoBehaviour {
 					if (hitOne.collider.CompareTag ("Arena")) 
 					{
 						RaycastHit hitTwo;
-						// A miss at checkpoints 1 to 3, or a non-"Arena" hit at the last one,
-						// leaves canBuild and the tint unchanged.
 						if (Physics.Raycast (chekPoinsts [1].position, Vector3.down, out hitTwo, 0.75f)) 
 						{
 							if (hitTwo.collider.CompareTag ("Arena")) 

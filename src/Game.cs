@@ -162,13 +162,15 @@ public class Game : Photon.MonoBehaviour
 
     void SpawnPlayer()
     {
+        // One spawn point gives both position and rotation.
+        Transform point = spawnPoint[Random.Range(0, 2)];
         if (PhotonNetwork.room != null && !PhotonNetwork.offlineMode)
         {
-            PhotonNetwork.Instantiate("Player", spawnPoint[Random.Range(0, 2)].position, spawnPoint[Random.Range(0, 2)].rotation, 0);
+            PhotonNetwork.Instantiate("Player", point.position, point.rotation, 0);
         }
         else
         {
-            Instantiate(Resources.Load<GameObject>("Player"), spawnPoint[Random.Range(0, 2)].position, spawnPoint[Random.Range(0, 2)].rotation);
+            Instantiate(Resources.Load<GameObject>("Player"), point.position, point.rotation);
            
         }
     }

@@ -353,7 +353,9 @@ public class NetworkPlayer : Photon.MonoBehaviour
                 }
                 else
                 {
-                    Manager.OnKillText(PhotonPlayer.Find(who).name);
+                    // A killer who has left the room is no longer found.
+                    PhotonPlayer killer = PhotonPlayer.Find(who);
+                    Manager.OnKillText(killer != null ? killer.name : string.Empty);
                 }
                 Manager.Respawn(gameObject);
                 ZPlayerPrefs.SetInt("Level", 0);
@@ -579,7 +581,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
             if (other.gameObject.CompareTag("Level1"))
             {
                 DropBoat();
-                PlayerPrefs.SetInt("Level", 0);
+                ZPlayerPrefs.SetInt("Level", 0);
             }
             if (other.gameObject.CompareTag("Level2"))
             {
@@ -594,7 +596,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
     }
     void OnTriggerExit(Collider other)
     {
-        if (other.gameObject.CompareTag("Beast") && Manager.lootButton.activeInHierarchy)
+        if (other.gameObject.CompareTag("Beast") && Manager.lootButton.activeInHierarchy && photonView.isMine)
         {
             ontheBeast = false;
             Manager.lootButton.SetActive(false);

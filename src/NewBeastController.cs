@@ -87,9 +87,9 @@ public class NewBeastController : Photon.MonoBehaviour {
 		audio.Play ();
 		if(!rewho)
 			asists.Add(who);		
-		if(photonView.isMine){
-			currHp -= damage;
-		}
+		// Every client lowers hp, so a client that does not own the beast sees the killing hit too;
+		// the owner's synced hp still overwrites it.
+		currHp -= damage;
 		// Destroy is delayed 30 seconds so the death animation and corpse stay visible.
 		if (currHp <= 0) {
 			StartCoroutine (DestroyTrup());
@@ -110,7 +110,9 @@ public class NewBeastController : Photon.MonoBehaviour {
 	}
 
 	void OutRun(){
-		Path ();
+		// One wander coroutine for the whole flight, not one per physics step.
+		if (!run)
+			Path ();
 		navAgent.speed = runSpeed;
 		run = true;
 	}
@@ -180,7 +182,7 @@ public class NewBeastController : Photon.MonoBehaviour {
 										Chase (playerPos [i].transform);
 										target = playerPos [i].transform;	
 										break;
-									}else {
+									}else if (!path && (!chase || !target || playerPos [i].transform == target)) {
 										chase = false;	
 										anim.SetBool ("Run", false);			
 										Path ();
@@ -192,7 +194,7 @@ public class NewBeastController : Photon.MonoBehaviour {
 									Chase (playerPos [i].transform);
 									target = playerPos [i].transform;	
 									break;
-								}else {
+								}else if (!path && (!chase || !target || playerPos [i].transform == target)) {
 									chase = false;	
 									anim.SetBool ("Run", false);			
 									Path ();
@@ -201,8 +203,9 @@ public class NewBeastController : Photon.MonoBehaviour {
 							}
 						} else {
 							// The path flag stops a new wander coroutine from being started for
-							// every out-of-range player each step.
-							if (!path) {
+							// every out-of-range player each step; while chasing, only the target
+							// (or its loss) ends the chase.
+							if (!path && (!chase || !target || playerPos [i].transform == target)) {
 								chase = false;	
 								anim.SetBool ("Run", false);			
 								Path ();
@@ -217,11 +220,11 @@ public class NewBeastController : Photon.MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Every 10 seconds, removes the beast over the network when no player is within 65 units,
-	/// unless the local player is on the boat.
+	/// Every 10 seconds while it lives, removes the beast over the network when no player is within
+	/// 65 units, unless the local player is on the boat.
 	/// </summary>
 	IEnumerator ChekPlayerCount(){
-		while (true) {
+		while (!isDie) {
 			playerPos = GameObject.FindGameObjectsWithTag ("Player");
 			for (int i = 0; i < playerPos.Length; i++) {
 				if(Vector3.Distance(transform.position, playerPos[i].transform.position) < 65f){
@@ -255,12 +258,14 @@ public class NewBeastController : Photon.MonoBehaviour {
 			if (Physics.Raycast (waypointer.transform.position, Vector3.down, out hit)) {
 				if(hit.collider.CompareTag("Arena")){
 					NavMeshHit hitN;
-					// Snaps the hit point to the navmesh within 1 unit, area mask 1.
-					NavMesh.SamplePosition(hit.point, out hitN, 1f, 1);	
-					randomPath = hitN.position;
-					anim.SetBool("Walk", true);
-					navAgent.speed = walkSpeed;			
-					navAgent.SetDestination(hitN.position);	
+					// Snaps the hit point to the navmesh within 1 unit, area mask 1; a miss keeps the
+					// old destination.
+					if (NavMesh.SamplePosition(hit.point, out hitN, 1f, 1)) {
+						randomPath = hitN.position;
+						anim.SetBool("Walk", true);
+						navAgent.speed = walkSpeed;			
+						navAgent.SetDestination(hitN.position);	
+					}
 				}
 			} 
 			float _r = Random.Range (10f, 15f);

@@ -191,7 +191,7 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler {
 	}
 
 	/// <summary>
-	/// Slot 7 holds arrows; when it runs empty it refills from the inventory item with id 14.
+	/// Slot 7 holds arrows; when it runs empty it refills from the first inventory stack with id 14.
 	/// </summary>
 	public void ArrowDecrement(){
 		amoSlots[7].DropAmo();
@@ -202,6 +202,7 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler {
 					inventory.Item[i] = new Item ();
 					UpdatePlayerStats(amoSlots[7].item.itemValue, amoSlots[7].item.itemType, amoSlots[7].item.itemId);
 					inventory.Slots[i].GetComponent<SlotScript>().SlotUpdate();			
+					break;
 				}			
 			}
 		}

@@ -46,11 +46,13 @@ public class ServerList : Photon.MonoBehaviour {
 				_slot.GetComponent<ServerSlot> ().playersCount      = _room.playerCount;
 				y -= 45f;
 				// The first listed room is preselected, and joining is disabled when it holds 8
-				// players.
+				// players, else enabled.
 				if (b == 0) {	
 					lobby.serverName = _room.name;
 					if (_room.playerCount == 8) {			
 						lobby.joinButton.interactable = false;	
+					} else {
+						lobby.joinButton.interactable = true;
 					}
 				}
 				// The first six slots fit in the base height; every slot after that adds 45.

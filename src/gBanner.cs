@@ -190,6 +190,9 @@ public class gBanner : MonoBehaviour  {
 				// Обычный вариант - просто ссылка
 				if (ifst == -1 || isec == -1) {
 					string[] ss = str.Split(new []{';',','});
+					// Пустая строка или строка без ссылки пропускается
+					if (ss.Length < 2)
+						continue;
 					getRepeatable(Key.Splash).Add(ss[0]);
 					getRepeatable(Key.Ref).Add(ss[1]);
 				}
@@ -236,15 +239,17 @@ public class gBanner : MonoBehaviour  {
 	private IEnumerator downloadImageAndShowBanner(string url, string reference) {
 		WWW www = new WWW (url);
 		yield return www;
-		if (!www.isDone)
+		if (!string.IsNullOrEmpty(www.error))
 			yield break;
+		// Каждое обращение к www.texture создаёт новую текстуру
+		Texture2D texture = www.texture;
 		uiBannerImg.sprite = Sprite.Create(
-			www.texture, new Rect (0, 0, www.texture.width, www.texture.height), 
-			new Vector2(www.texture.width >> 1, www.texture.height >> 1)
+			texture, new Rect (0, 0, texture.width, texture.height), 
+			new Vector2(0.5f, 0.5f)
 			);
 		// Нужно для сохранения пропорций
 		uiBannerImg.GetComponent<AspectRatioFitter> ().aspectRatio = 
-			www.texture.width * 1f / www.texture.height;
+			texture.width * 1f / texture.height;
 		CanvasBanner.enabled = true;
 		bannerAppURL = reference;
 	}

@@ -75,7 +75,7 @@ public class ComponentTests : HostTest
         Assert.True(fire == null);
     }
 
-    /// <summary>Banners: a run points gBanner at a local server; download, cache, show, links, no-URL warning.</summary>
+    /// <summary>Banners: a run points gBanner at a local server; download (blank and plain lines skipped), cache, show, links, no-URL warning, no banner for a failed image.</summary>
     [Fact]
     public void BannerDownloadsCachesShowsAndOpensLinks()
     {
@@ -88,7 +88,7 @@ public class ComponentTests : HostTest
         var files = new Dictionary<string, byte[]>
         {
             ["/override_default.txt"] = Encoding.UTF8.GetBytes("com.other.game;x\ncom.example.game;Acme\n"),
-            ["/acme_default.txt"] = Encoding.UTF8.GetBytes(root + "b.png;http://ad/one\n{vk: http://vk/x; fb:http://fb/y; bad:z}\n"),
+            ["/acme_default.txt"] = Encoding.UTF8.GetBytes(root + "b.png;http://ad/one\n\nplain\n{vk: http://vk/x; fb:http://fb/y; bad:z}\n"),
             ["/b.png"] = png,
         };
         HttpListener server = new HttpListener();
@@ -142,6 +142,10 @@ public class ComponentTests : HostTest
             Assert.Equal("http://vk/x", Host.LastUrl);
             e.ShowBanner();
             Assert.True(shown(e));
+            e.BtnBanner();
+            files.Remove("/b.png");
+            e.ShowBanner();
+            Assert.False(shown(e));
         }
         finally { server.Stop(); server.Close(); }
     }

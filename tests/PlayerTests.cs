@@ -40,7 +40,7 @@ public class PlayerTests : HostTest
         NewBeastController b = null;
         Host.Build(() =>
         {
-            b = Scenes.Beast("bear");
+            b = Scenes.Beast<NewBeastController>("bear");
             b.transform.position = at;
             b.photonView.ownerId = 99;
             b.currHp = 50;
@@ -265,7 +265,7 @@ public class PlayerTests : HostTest
         Assert.Equal(gain < 0, GameObject.Find(tag) != null);
     }
 
-    [Fact] // 14: arrows carry damage and shooter, hit a beast or player or vanish, expire; slot 7 refills (issue 8)
+    [Fact] // 14: arrows carry damage and shooter, hit a beast or player or vanish, expire; slot 7 refills from one stack (issue 8)
     public void BowShootsRefillsAndArrowsHitOrVanish()
     {
         NetworkPlayer me = Scenes.InRoom();
@@ -285,6 +285,7 @@ public class PlayerTests : HostTest
         Equip(6);
         Equip(14);
         Inv.AddItem(14, 10);
+        Inv.Item[14] = Inv.Item[Inv.idSlotUpdate].Copy();
         Component[] targets = { beast.GetComponent<Collider>(), other.GetComponent<Collider>(), wall.AddComponent<BoxCollider>() };
         for (int i = 0; i < 4; i++)
         {
@@ -297,7 +298,7 @@ public class PlayerTests : HostTest
             Host.Frame();
             Assert.True(a == null);
         }
-        Assert.Equal(new[] { 14, 7, 0 }, new[] { Amo.amoSlots[7].item.itemId, Amo.amoSlots[7].item.itemValue, Count(14) });
+        Assert.Equal(new[] { 14, 7, 10 }, new[] { Amo.amoSlots[7].item.itemId, Amo.amoSlots[7].item.itemValue, Count(14) });
         Assert.Contains(Me, beast.asists);
         Assert.Equal(80f, other.currHp);
         Host.Run(19f);

@@ -83,7 +83,7 @@ public static class Scenes
     }
 
     /// <summary>A beast as its prefab holds it: the agent stays off until its owner's Awake.</summary>
-    public static NewBeastController Beast(string name)
+    public static T Beast<T>(string name) where T : Component
     {
         GameObject go = Go(name, null, "Beast");
         go.AddComponent<PhotonView>();
@@ -91,7 +91,7 @@ public static class Scenes
         go.AddComponent<AudioSource>();
         go.AddComponent<CapsuleCollider>();
         go.AddComponent<NavMeshAgent>().enabled = false;
-        return go.AddComponent<NewBeastController>();
+        return go.AddComponent<T>();
     }
 
     /// <summary>Builds each level's objects when it loads, then asks for the first level.</summary>

@@ -38,7 +38,7 @@ public class WorldTests : HostTest
     {
         Host.Build(() =>
         {
-            NewBeastController b = Scenes.Beast("Bear");
+            NewBeastController b = Scenes.Beast<NewBeastController>("Bear");
             b.waypointer = Scenes.Go("wp", b.transform);
             b.maxHp = 20; b.Damage = 7; b.AttackDistance = 2; b.beastType = type; b.walkSpeed = 2; b.runSpeed = 6;
             Resources.Register("Bear", b.gameObject);
@@ -47,6 +47,27 @@ public class WorldTests : HostTest
         me.spawnTroller.maxBeasts = 1;
         Assert.True(Host.RunUntil(() => GameObject.FindGameObjectWithTag("Beast") != null, 11));
         return GameObject.FindGameObjectWithTag("Beast").GetComponent<NewBeastController>();
+    }
+
+    // The other beast script a prefab may hold; owned by the given player, else by this client.
+    static BeastController OldBeast(Vector3 at, int type, int owner = 0)
+    {
+        BeastController b = null;
+        Host.Build(() =>
+        {
+            b = Scenes.Beast<BeastController>("Old");
+            b.waypointer = Scenes.Go("wp", b.transform);
+            b.maxHp = 20; b.beastType = type; b.transform.position = at; b.photonView.ownerId = owner;
+        });
+        return b;
+    }
+
+    // True when no new wander starts over a few physics steps (each start moves the waypointer).
+    static bool Settled(NewBeastController b)
+    {
+        Vector3 w = b.waypointer.transform.localPosition;
+        Host.Run(0.1f);
+        return w == b.waypointer.transform.localPosition;
     }
 
     [Fact] // 15: the 3 s bar, needs taken across stacks, crafted item added; too little takes and makes nothing, and leaves no slots for the next craft (issue 12); meat cooks
@@ -124,7 +145,7 @@ public class WorldTests : HostTest
         Assert.Single(PhotonServer.sentRpcs, x => x.method == "OnBuilding" && x.player == bob);
     }
 
-    [Fact] // 16: a roof dropped while a foundation is placed: Attack on "Roof" finishes the roof, sends it once and uses one roof (issue 18)
+    [Fact] // 16: a roof dropped while a foundation is placed: Attack on "Roof" finishes the roof, sends it once and uses one roof (issue 18); a preview off the ground is red
     public void RoofReplacingAFoundationIsBuilt()
     {
         Start();
@@ -156,6 +177,24 @@ public class WorldTests : HostTest
         Assert.Null(roof.GetComponent<BuildingForBaseController>());
         Assert.Single(PhotonServer.sentRpcs, x => x.method == "OnBuilding");
         Assert.Equal(new[] { 1, 0, 22 }, new[] { Count(17), Count(22), Amo.amoSlots[2].item.itemId });
+
+        // A foundation preview turns red when a later checkpoint leaves the "Arena" ground.
+        BuildingModelController f = null;
+        Host.Build(() =>
+        {
+            f = Scenes.Add<BuildingModelController>("Preview");
+            f.gameObject.AddComponent<Renderer>();
+            f.gameObject.AddComponent<BuildingId>();
+            f.chekPoinsts = new[] { f.transform, f.transform, f.transform, Scenes.Go("corner", f.transform).transform };
+            f.transform.position = Vector3.up * 10;
+        });
+        Box("Arena", Vector3.up * 9, 3);
+        Host.Run(0.1f);
+        Assert.True(me.canBuild);
+        f.chekPoinsts[3].position = new Vector3(9, 10, 0);
+        Host.Run(0.1f);
+        Assert.False(me.canBuild);
+        Assert.Equal(Color.red, f.GetComponent<Renderer>().material.color);
     }
 
     [Fact] // 17: input moves and turns the own player, Run set, Jump only from ground, Attack swings, ChangeBody swaps bodies
@@ -218,7 +257,7 @@ public class WorldTests : HostTest
         Assert.Equal(p, GameObject.Find("me").transform.position);
     }
 
-    [Fact] // 19: a spawned beast chases and bites the own player, takes hits from every client, dies, is counted down and looted; an unlooted body goes after 30 s
+    [Fact] // 19: a spawned beast chases and bites the own player, takes hits from every client, dies, is counted down and looted; an unlooted body goes after 30 s; a beast dies on a client that does not own it; a chase ignores a far player and ends at a dead target
     public void BeastsSpawnChaseDieAndAreLooted()
     {
         Start();
@@ -249,13 +288,35 @@ public class WorldTests : HostTest
         Assert.True(b2 != null);
         Host.Run(1.1f);
         Assert.True(b2 == null);
+
+        // A client that does not own a beast sees the killing hit that comes before the synced hp.
+        NewBeastController theirs = PhotonServer.Instantiate(bob, "Bear", Vector3.one * 40, Quaternion.identity).GetComponent<NewBeastController>();
+        BeastController old = OldBeast(Vector3.one * 40, 2, bob.ID);
+        theirs.currHp = old.currHp = 20;
+        theirs.OnDamageReceived(25, bob.ID);
+        old.OnDamageReceived(25, bob.ID);
+        Assert.True(theirs.isDie && old.isDie);
+
+        // A chase goes on while another player, listed first, is out of range; a dead target ends it
+        // with one wander.
+        NetworkPlayer body = PhotonServer.Instantiate(bob, "Player", new Vector3(0, 0, 60), Quaternion.identity).GetComponent<NetworkPlayer>();
+        NewBeastController chaser = PhotonNetwork.Instantiate("Bear", new Vector3(0, 0, 62), Quaternion.identity, 0).GetComponent<NewBeastController>();
+        BeastController mine = OldBeast(me.transform.position + Vector3.forward * 3, 2);
+        Host.Run(0.1f);
+        Assert.True(Settled(chaser) && mine.GetComponent<Animator>().GetBool("Run"));
+        body.isDie = true;
+        Host.Run(0.1f);
+        Assert.True(Settled(chaser));
     }
 
-    [Fact] // 19 rule: a beast with no player within 65 stays while the own player is on the boat, else despawns and is counted down
+    [Fact] // 19 rule: a fleeing beast starts one wander; a beast with no player within 65 stays while the own player is on the boat, else despawns and is counted down; a far body is not
     public void FarBeastDespawnsUnlessOnBoat()
     {
         Start();
         NewBeastController b = SpawnBear(0);
+        b.transform.position = me.transform.position + Vector3.forward;
+        Host.Run(0.1f);
+        Assert.True(Settled(b));
         b.transform.position = new Vector3(100, 0, 0);
         me.ontheBoat = true;
         Host.Run(11);
@@ -264,6 +325,16 @@ public class WorldTests : HostTest
         Assert.True(Host.RunUntil(() => b == null, 11));
         Host.Frame();
         Assert.Single(GameObject.FindGameObjectsWithTag("Beast"));
+
+        // A body left far away is not removed and counted down a second time.
+        NewBeastController dead = GameObject.FindGameObjectWithTag("Beast").GetComponent<NewBeastController>();
+        BeastController old = OldBeast(me.transform.position + Vector3.forward * 10, 0);
+        Host.Frame();
+        dead.OnDamageReceived(99, 1);
+        old.OnDamageReceived(99, 1);
+        dead.transform.position = old.transform.position = Vector3.one * 100;
+        Host.Run(11);
+        Assert.True(dead != null && old != null);
     }
 
     [Fact] // 20: the stat list ranks players by Photon score with their arena score (sent through the stream, issue 13), live only while open; the timer shows the score

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.WWW (the engine can't be had here): a real HTTP GET started at
-// construction; a coroutine yielding it waits until it is done.
+// construction; a coroutine yielding it waits until it is done. `error` is null on success, else the
+// status or the failure's message.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -13,6 +14,7 @@ namespace UnityEngine
 
         public readonly string url;
         volatile bool done;
+        string fail;
         byte[] body = new byte[0];
         Texture2D tex;
 
@@ -30,15 +32,18 @@ namespace UnityEngine
                 using (HttpResponseMessage response = await client.GetAsync(uri))
                 {
                     body = await response.Content.ReadAsByteArrayAsync();
+                    if (!response.IsSuccessStatusCode)
+                        fail = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                fail = e.Message;
             }
             done = true;
         }
 
-        public bool isDone { get { return done; } }
+        public string error { get { return done ? fail : null; } }
 
         public override bool keepWaiting { get { return !done; } }
 
