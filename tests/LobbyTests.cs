@@ -31,7 +31,7 @@ public class LobbyTests : HostTest
         Assert.False(shown());
     }
 
-    // Job 5: creation on first start, save, gender, restore on later starts, rate prompt once, clearing.
+    // Creation on first start, save, gender, restore on later starts, rate prompt once, clearing.
     [Fact]
     public void CharacterIsCreatedRestoredAndCleared()
     {
@@ -68,7 +68,7 @@ public class LobbyTests : HostTest
         Assert.False(PlayerPrefs.HasKey("Nick"));
     }
 
-    // Jobs 4, 5: Save and Create are enabled only for names of 1 to 10 characters.
+    // Save and Create are enabled only for names of 1 to 10 characters.
     [Theory, InlineData("", false), InlineData("abcdefghij", true), InlineData("abcdefghijk", false)]
     public void SaveAndCreateNeedOneToTenCharacters(string name, bool ok)
     {
@@ -83,7 +83,7 @@ public class LobbyTests : HostTest
         Assert.Equal(ok, l.createButton.interactable);
     }
 
-    // Job 6: default and stored quality, live volume while open, values kept on close.
+    // Default and stored quality, live volume while open, values kept on close.
     [Fact]
     public void SettingsApplyLiveVolumeAndAreKept()
     {
@@ -108,7 +108,7 @@ public class LobbyTests : HostTest
         Assert.Equal(0.8f, l.sens.value);
     }
 
-    // Job 7: rate prompt and links, panels open and close, quit.
+    // Rate prompt and links, panels open and close, quit.
     [Fact]
     public void PanelsAndLinks()
     {
@@ -134,7 +134,7 @@ public class LobbyTests : HostTest
         Assert.True(Host.QuitRequested);
     }
 
-    // Job 8: interstitial on start with FiveSec and on quit, never in the paid version.
+    // Interstitial on start with FiveSec and on quit, never in the paid version.
     [Theory, InlineData(0, false), InlineData(1, false), InlineData(1, true)]
     public void InterstitialsSkipThePaidVersion(int fiveSec, bool paid)
     {
@@ -150,8 +150,8 @@ public class LobbyTests : HostTest
         Assert.Equal(Enumerable.Repeat("video", paid ? 0 : n + 1), Advertisement.shown);
     }
 
-    // Job 8: Lobby.ShowAd and the bag and five-resources rewards pay once per finished video only;
-    // a skipped or failed one leaves nothing waiting (issue 12).
+    // Lobby.ShowAd and the bag and five-resources rewards pay once per finished video only;
+    // a skipped or failed one leaves nothing waiting.
     [Theory, InlineData(ShowResult.Finished), InlineData(ShowResult.Skipped), InlineData(ShowResult.Failed)]
     public void LobbyVideosPayOnlyWhenFinished(ShowResult result)
     {
@@ -174,8 +174,8 @@ public class LobbyTests : HostTest
         Assert.Equal(f > 0, inv.Slots[14].activeSelf);
     }
 
-    // Job 8: rewards pressed with no video ready are dropped: a later finished video in the lobby
-    // pays no bag and no double experience, and nothing throws (issue 17).
+    // Rewards pressed with no video ready are dropped: a later finished video in the lobby
+    // pays no bag and no double experience, and nothing throws.
     [Fact]
     public void RewardsPressedWithNoVideoReadyPayNothingLater()
     {
@@ -189,7 +189,7 @@ public class LobbyTests : HostTest
         Assert.False(l.inventory.Slots[14].activeSelf);
     }
 
-    // Job 8: outside the lobby, five resources go to the game inventory and the arena pays double experience once.
+    // Outside the lobby, five resources go to the game inventory and the arena pays double experience once.
     [Fact]
     public void ArenaVideosPayFiveResourcesAndDoubleExp()
     {

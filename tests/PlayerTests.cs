@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>Jobs 9-14: spawn and HUD, hunger and death, equipment, inventory, melee and gathering, bow.</summary>
+/// <summary>Spawn and HUD, hunger and death, equipment, inventory, melee and gathering, bow.</summary>
 public class PlayerTests : HostTest
 {
     static PointerEventData E { get { return new PointerEventData(); } }
@@ -48,7 +48,7 @@ public class PlayerTests : HostTest
         return b;
     }
 
-    [Fact] // 9: own player "me" with cameras, bars, rank, girl icons; another body shows its nick, frozen
+    [Fact] // Own player "me" with cameras, bars, rank, girl icons; another body shows its nick, frozen
     public void SpawnShowsOwnHudAndOthersFrozen()
     {
         ZPlayerPrefs.SetInt("Girl", 1);
@@ -67,7 +67,7 @@ public class PlayerTests : HostTest
         Assert.Equal(RigidbodyConstraints.FreezeAll, other.GetComponent<Rigidbody>().constraints);
     }
 
-    [Fact] // 10: food -1 per 3 s, starving costs hp, death by a beast, one respawn 3 s later with one hunger loop (issue 12)
+    [Fact] // Food -1 per 3 s, starving costs hp, death by a beast, one respawn 3 s later with one hunger loop
     public void HungerStarvesThenDeathAndRespawn()
     {
         NetworkPlayer me = Scenes.InRoom();
@@ -93,7 +93,7 @@ public class PlayerTests : HostTest
         Assert.Single(PhotonServer.sentRpcs, r => r.method == "OnShowBody");
     }
 
-    [Fact] // 11: equip, replace (old item back), armour cuts damage, eat, craft back, saved and restored (arrows with their count)
+    [Fact] // Equip, replace (old item back), armour cuts damage, eat, craft back, saved and restored (arrows with their count)
     public void EquipmentReplacesEatsReturnsAndRestores()
     {
         NetworkPlayer me = Scenes.InRoom();
@@ -132,7 +132,7 @@ public class PlayerTests : HostTest
         Assert.True(me.playerAmo[11].activeSelf && me.playerAmo[1].activeSelf);
     }
 
-    [Fact] // 12: stack vs free slot, full inventory, AddSlots, background drop, kept across starts
+    [Fact] // Stack vs free slot, full inventory, AddSlots, background drop, kept across starts
     public void InventoryStacksFillsDragsAndKeeps()
     {
         Scenes.InRoom();
@@ -182,7 +182,7 @@ public class PlayerTests : HostTest
         Assert.True(Inv.Slots[14].activeSelf);
     }
 
-    [Fact] // 12, 11: hot bar toggles; a hot slot remembers gear or food and a click uses one (HotDrop)
+    [Fact] // Hot bar toggles; a hot slot remembers gear or food and a click uses one (HotDrop)
     public void HotBarTogglesAndHotSlotsUseOne()
     {
         NetworkPlayer me = Scenes.InRoom();
@@ -219,7 +219,7 @@ public class PlayerTests : HostTest
         Assert.Equal(1, Count(16));
     }
 
-    [Fact] // 13: a swing hits a player (arena kill scores) and a beast
+    [Fact] // A swing hits a player (arena kill scores) and a beast
     public void MeleeHitsPlayerAndBeastArenaKillScores()
     {
         NetworkPlayer me = Scenes.InRoom("Arena");
@@ -241,7 +241,7 @@ public class PlayerTests : HostTest
         Assert.Contains(Me, beast.asists);
     }
 
-    [Theory] // 13: the right tool gathers its resource, which disappears when spent; the wrong one does nothing
+    [Theory] // The right tool gathers its resource, which disappears when spent; the wrong one does nothing
     [InlineData(0, "Wood", 1)]
     [InlineData(55, "Wood", 1)]
     [InlineData(4, "Stone", 3)]
@@ -265,7 +265,7 @@ public class PlayerTests : HostTest
         Assert.Equal(gain < 0, GameObject.Find(tag) != null);
     }
 
-    [Fact] // 14: arrows carry damage and shooter, hit a beast or player or vanish, expire; slot 7 refills from one stack (issue 8)
+    [Fact] // Arrows carry damage and shooter, hit a beast or player or vanish, expire; slot 7 refills from one stack
     public void BowShootsRefillsAndArrowsHitOrVanish()
     {
         NetworkPlayer me = Scenes.InRoom();

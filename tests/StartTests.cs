@@ -21,7 +21,7 @@ public class StartTests : HostTest
         return Object.FindObjectOfType<Lobby>();
     }
 
-    /// Job 1: Login connects, Loading joins the lobby and loads "Lobby"; no server shows failMenu.
+    /// Login connects, Loading joins the lobby and loads "Lobby"; no server shows failMenu.
     [Theory, InlineData(true), InlineData(false)]
     public void StartConnectsAndReachesTheLobby(bool reachable)
     {
@@ -32,7 +32,7 @@ public class StartTests : HostTest
         if (!reachable) Assert.True(Object.FindObjectOfType<Login>().failMenu.activeSelf);
     }
 
-    /// Job 2: the Arena button leaves the Game room, Login clears the flag and an arena room is joined or created.
+    /// The Arena button leaves the Game room, Login clears the flag and an arena room is joined or created.
     [Theory, InlineData(true), InlineData(false)]
     public void ArenaButtonEntersAnArenaRoom(bool arenaExists)
     {
@@ -50,7 +50,7 @@ public class StartTests : HostTest
         Assert.Equal(arenaExists, room.name == "ar");
     }
 
-    /// Job 3: ServerList lists visible Wd=1 rooms, preselects the first, refreshes, and slot clicks select.
+    /// ServerList lists visible Wd=1 rooms, preselects the first, refreshes, and slot clicks select.
     [Fact]
     public void ServerListShowsAndSelectsRooms()
     {
@@ -79,7 +79,7 @@ public class StartTests : HostTest
         Assert.False(lobby.joinButton.interactable);
     }
 
-    /// Job 4: each Lobby button joins (or creates) its room and Loading loads "Game" or "Arena".
+    /// Each Lobby button joins (or creates) its room and Loading loads "Game" or "Arena".
     [Theory]
     [InlineData("JoinRoom", "w", "Game")]
     [InlineData("SerachRoom", "secret", "Game")]

@@ -70,7 +70,7 @@ public class WorldTests : HostTest
         return w == b.waypointer.transform.localPosition;
     }
 
-    [Fact] // 15: the 3 s bar, needs taken across stacks, crafted item added; too little takes and makes nothing, and leaves no slots for the next craft (issue 12); meat cooks
+    [Fact] // The 3 s bar, needs taken across stacks, crafted item added; too little takes and makes nothing, and leaves no slots for the next craft; meat cooks
     public void CraftingTakesNeedsAndMakesTheItem()
     {
         Start();
@@ -100,7 +100,7 @@ public class WorldTests : HostTest
         Assert.Equal(new[] { 1, 1 }, new[] { Count(5), Count(16) });
     }
 
-    [Fact] // 16: a campfire dropped on a wall in slot 2 (issue 12) is placed red/green on "Arena", Attack finishes it, it is sent and used; a later player gets the list
+    [Fact] // A campfire dropped on a wall in slot 2 is placed red/green on "Arena", Attack finishes it, it is sent and used; a later player gets the list
     public void BuildingIsPlacedSentAndUsed()
     {
         Start();
@@ -145,7 +145,7 @@ public class WorldTests : HostTest
         Assert.Single(PhotonServer.sentRpcs, x => x.method == "OnBuilding" && x.player == bob);
     }
 
-    [Fact] // 16: a roof dropped while a foundation is placed: Attack on "Roof" finishes the roof, sends it once and uses one roof (issue 18); a preview off the ground is red
+    [Fact] // A roof dropped while a foundation is placed: Attack on "Roof" finishes the roof, sends it once and uses one roof; a preview off the ground is red
     public void RoofReplacingAFoundationIsBuilt()
     {
         Start();
@@ -197,7 +197,7 @@ public class WorldTests : HostTest
         Assert.Equal(Color.red, f.GetComponent<Renderer>().material.color);
     }
 
-    [Fact] // 17: input moves and turns the own player, Run set, Jump only from ground, Attack swings, ChangeBody swaps bodies
+    [Fact] // Input moves and turns the own player, Run set, Jump only from ground, Attack swings, ChangeBody swaps bodies
     public void MovementFollowsInput()
     {
         Start();
@@ -226,7 +226,7 @@ public class WorldTests : HostTest
         Assert.True(me.GirlModel.activeSelf);
     }
 
-    [Fact] // 18: near a boat the button shows, boarding follows the circuit, Level2 drops the player there, saved for the next start
+    [Fact] // Near a boat the button shows, boarding follows the circuit, Level2 drops the player there, saved for the next start
     public void BoatCarriesThePlayerToLevel2()
     {
         Start();
@@ -257,7 +257,7 @@ public class WorldTests : HostTest
         Assert.Equal(p, GameObject.Find("me").transform.position);
     }
 
-    [Fact] // 19: a spawned beast chases and bites the own player, takes hits from every client, dies, is counted down and looted; an unlooted body goes after 30 s; a beast dies on a client that does not own it; a chase ignores a far player and ends at a dead target
+    [Fact] // A spawned beast chases and bites the own player, takes hits from every client, dies, is counted down and looted; an unlooted body goes after 30 s; a beast dies on a client that does not own it; a chase ignores a far player and ends at a dead target
     public void BeastsSpawnChaseDieAndAreLooted()
     {
         Start();
@@ -309,7 +309,7 @@ public class WorldTests : HostTest
         Assert.True(Settled(chaser));
     }
 
-    [Fact] // 19 rule: a fleeing beast starts one wander; a beast with no player within 65 stays while the own player is on the boat, else despawns and is counted down; a far body is not
+    [Fact] // A fleeing beast starts one wander; a beast with no player within 65 stays while the own player is on the boat, else despawns and is counted down; a far body is not
     public void FarBeastDespawnsUnlessOnBoat()
     {
         Start();
@@ -337,7 +337,7 @@ public class WorldTests : HostTest
         Assert.True(dead != null && old != null);
     }
 
-    [Fact] // 20: the stat list ranks players by Photon score with their arena score (sent through the stream, issue 13), live only while open; the timer shows the score
+    [Fact] // The stat list ranks players by Photon score with their arena score (sent through the stream), live only while open; the timer shows the score
     public void ArenaStatsFollowScores()
     {
         PhotonNetwork.playerName = "Me";
@@ -372,7 +372,7 @@ public class WorldTests : HostTest
         Assert.Equal("5", timer.scoreText.text);
     }
 
-    [Fact] // 21: main menu dialog, campfire prompt, kill text; OnMainMenu sets FiveSec, zeroes the score and leaves for Login
+    [Fact] // Main menu dialog, campfire prompt, kill text; OnMainMenu sets FiveSec, zeroes the score and leaves for Login
     public void HudPromptsAndLeaving()
     {
         Start();
@@ -397,7 +397,7 @@ public class WorldTests : HostTest
         Assert.Null(PhotonNetwork.room);
     }
 
-    [Fact] // 15 rule: recipe 2 with no wood makes nothing
+    [Fact] // Recipe 2 with no wood makes nothing
     public void CraftingChecksEveryRecipe()
     {
         Start();
