@@ -111,10 +111,7 @@ public class ArenaStatList : Photon.MonoBehaviour
                     {
                         if (element.GetComponent<PhotonView>().owner.name == players[x].name)
                         {
-                            var myText = playerNames[x].transform.GetChild(1).GetComponent<Text>();
-                            var score = (int)element.GetComponent<NetworkPlayer>().ArenaScore + "";
-                            playerNames[x].transform.GetChild(1).GetComponent<Text>().text = score;
-                            myText.text = score;
+                            playerNames[x].transform.GetChild(1).GetComponent<Text>().text = (int)element.GetComponent<NetworkPlayer>().ArenaScore + "";
                         }
                     }
                 }

@@ -17,7 +17,7 @@ public class BuildingController : Photon.MonoBehaviour
     {
         if (types == null || type < 0 || type >= types.Length || types[type] == null)
             return;
-        GameObject obj = (GameObject)Instantiate(types[type], pos, Quaternion.Euler(rot));
+        GameObject obj = Instantiate(types[type], pos, Quaternion.Euler(rot));
         obj.transform.SendMessage("DisableComponent");
         _buildings.Add(obj.GetComponent<BuildingId>());
         _buildings[BuildingCount].id = BuildingCount;

@@ -262,11 +262,9 @@ public class CraftController : MonoBehaviour
 
                     // Example: 30 wood still needed from a stack of 80 leaves 50 in that slot and
                     // sets the need to 0.
-                    int tempId = woodNeed;
+                    inventory.Item[woodIds[i]].itemValue -= woodNeed;
 
                     woodNeed = 0;
-
-                    inventory.Item[woodIds[i]].itemValue -= tempId;
                     if (inventory.Item[woodIds[i]].itemValue <= 0)
                     {
                         print("ale");
@@ -296,11 +294,9 @@ public class CraftController : MonoBehaviour
                 else if (stoneNeed != 0)
                 {
 
-                    int tempId = stoneNeed;
+                    inventory.Item[stoneIds[i]].itemValue -= stoneNeed;
 
                     stoneNeed = 0;
-
-                    inventory.Item[stoneIds[i]].itemValue -= tempId;
                     if (inventory.Item[stoneIds[i]].itemValue <= 0)
                         inventory.Item[stoneIds[i]] = new Item();
 
@@ -327,11 +323,9 @@ public class CraftController : MonoBehaviour
                 else if (metallNeed != 0)
                 {
 
-                    int tempId = metallNeed;
+                    inventory.Item[metallIds[i]].itemValue -= metallNeed;
 
                     metallNeed = 0;
-
-                    inventory.Item[metallIds[i]].itemValue -= tempId;
                     if (inventory.Item[metallIds[i]].itemValue <= 0)
                         inventory.Item[metallIds[i]] = new Item();
 

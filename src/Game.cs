@@ -189,7 +189,7 @@ public class Game : Photon.MonoBehaviour
     {
         ZPlayerPrefs.SetInt("FiveSec", 1);
         levaeScreen.SetActive(true);
-        ScoreExtensions.SetScore(PhotonNetwork.player, 0);
+        PhotonNetwork.player.SetScore(0);
         PhotonNetwork.LeaveRoom();
     }
 }

@@ -68,7 +68,7 @@ public class Loading : MonoBehaviour
             {
                 print("create world");
                 RoomOptions roomOptions = new RoomOptions();
-                roomOptions.customRoomPropertiesForLobby = new string[1] { "Wd" };
+                roomOptions.customRoomPropertiesForLobby = new string[] { "Wd" };
                 roomOptions.customRoomProperties = new ExitGames.Client.Photon.Hashtable() { { "Wd", 1 } };
                 roomOptions.isVisible = true;
                 roomOptions.maxPlayers = 8;
@@ -78,7 +78,7 @@ public class Loading : MonoBehaviour
             {
                 print("create arena");
                 RoomOptions roomOptions = new RoomOptions();
-                roomOptions.customRoomPropertiesForLobby = new string[1] { "Ar" };
+                roomOptions.customRoomPropertiesForLobby = new string[] { "Ar" };
                 roomOptions.customRoomProperties = new ExitGames.Client.Photon.Hashtable() { { "Ar", 2 } };
                 roomOptions.isVisible = true;
                 roomOptions.maxPlayers = 8;

@@ -96,7 +96,6 @@ public class NetworkPlayer : Photon.MonoBehaviour
             gameObject.name = "me";
             GetComponent<AudioListener>().enabled = true;
             GetComponentInChildren<ProtectCameraFromWallClip>().enabled = true;
-            GetComponent<AudioListener>().enabled = true;
             moveTroller.enabled = true;
             GetComponentInChildren<SpawnController>().enabled = true;
             Manager.UpdateHpText(currHp);
@@ -114,7 +113,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
             }
             if (ZPlayerPrefs.GetInt("Level", 0, true) > 0)
             {
-                Manager.LoadLevel2(this.transform);
+                Manager.LoadLevel2(transform);
             }
             for (int i = 0; i < myCamera.Length; i++)
             {
@@ -483,7 +482,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
                     }
                 }
             }
-            else if (hitTarget[i].GetComponent<Collider>().CompareTag("Ore"))
+            else if (hitTarget[i].CompareTag("Ore"))
             {
                 if (playerAmoSlot.amoSlots[3].item.itemId == 4)
                 {
@@ -574,7 +573,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
         if (other.gameObject.CompareTag("Boat") && photonView.isMine && !ontheBoat)
         {
             Manager.ComeBoat(true);
-            boat = other.GetComponent<Collider>().transform;
+            boat = other.transform;
         }
         if (ontheBoat)
         {
@@ -636,7 +635,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
         rb.isKinematic = false;
         ontheBoat = false;
         boat.gameObject.GetComponentInParent<BoatController>().move = false;
-        Manager.BoatAndPlayerRe(this.gameObject.transform, boat.parent.transform, boat.gameObject.GetComponentInParent<BoatController>().targetLevel);
+        Manager.BoatAndPlayerRe(transform, boat.parent.transform, boat.gameObject.GetComponentInParent<BoatController>().targetLevel);
     }
     public void Boat()
     {
@@ -683,7 +682,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
     {
         buildStoper.SetActive(true);
         print("inst: " + buildName);
-        GameObject _building = PhotonNetwork.Instantiate(string.Empty + buildName, buildStoper.transform.position, Quaternion.identity, 0);
+        GameObject _building = PhotonNetwork.Instantiate(buildName, buildStoper.transform.position, Quaternion.identity, 0);
         build = _building;
         while (building)
         {
@@ -717,7 +716,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
     IEnumerator BuildDoor(GameObject buildName)
     {
         buildStoper.SetActive(true);
-        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity) as GameObject;
+        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
         build = _building;
         while (building)
         {
@@ -752,7 +751,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
     IEnumerator BuildRoof(GameObject buildName)
     {
         buildStoper.SetActive(true);
-        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity) as GameObject;
+        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
         build = _building;
         while (building)
         {
@@ -787,7 +786,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
     IEnumerator BuildWalls(GameObject buildName)
     {
         buildStoper.SetActive(true);
-        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity) as GameObject;
+        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
         build = _building;
         while (building)
         {
@@ -822,7 +821,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
     IEnumerator BuildOnTerra(GameObject buildName)
     {
         buildStoper.SetActive(true);
-        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity) as GameObject;
+        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
         build = _building;
         while (building)
         {
@@ -857,7 +856,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
     IEnumerator BuildCast(GameObject buildName)
     {
         buildStoper.SetActive(true);
-        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity) as GameObject;
+        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
         build = _building;
         while (building)
         {
@@ -874,7 +873,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
                 else
                 {
                     _building.transform.position = hit.point;
-                    _building.transform.rotation = Quaternion.Euler(0, this.transform.eulerAngles.y, 0);
+                    _building.transform.rotation = Quaternion.Euler(0, transform.eulerAngles.y, 0);
                     _building.GetComponent<BuildingModelController>().buildIt = false;
                 }
             }

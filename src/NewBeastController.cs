@@ -268,8 +268,7 @@ public class NewBeastController : Photon.MonoBehaviour {
 					}
 				}
 			} 
-			float _r = Random.Range (10f, 15f);
-			yield return new WaitForSeconds (_r);
+			yield return new WaitForSeconds (Random.Range (10f, 15f));
 		}
 	}
 	

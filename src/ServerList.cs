@@ -25,8 +25,6 @@ public class ServerList : Photon.MonoBehaviour {
 	/// </summary>
 	IEnumerator UpdateList () {		
 		yield return new WaitForSeconds (1);
-		// Only rooms with custom property Wd equal to 1 are listed.
-		ExitGames.Client.Photon.Hashtable expectedCustomRoomProperties = new ExitGames.Client.Photon.Hashtable() { { "Wd", 1 } };
 		for (int i = 0; i < slots.Count; i++) {
 			Destroy(slots[i]);
 		}
@@ -37,8 +35,9 @@ public class ServerList : Photon.MonoBehaviour {
 		listParent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, heigh);		
 		int b = 0;
 		foreach (RoomInfo _room in PhotonNetwork.GetRoomList()) {	
+			// Only rooms with custom property Wd equal to 1 are listed.
 			if (_room.customProperties.ContainsKey ("Wd") && _room.customProperties ["Wd"].Equals (1)) {
-				GameObject _slot = Instantiate (serverSlot) as GameObject;
+				GameObject _slot = Instantiate (serverSlot);
 				slots.Add (_slot);
 				_slot.transform.SetParent (listParent, false);
 				_slot.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (0, y);

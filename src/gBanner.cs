@@ -213,7 +213,7 @@ public class gBanner : MonoBehaviour  {
 						if (enm == -1)
 							continue;
 						// Если список
-						if (Enumerable.Cast<int>(Enum.GetValues(typeof(KeyRepeatable))).Contains(enm)) {
+						if (Enum.GetValues(typeof(KeyRepeatable)).Cast<int>().Contains(enm)) {
 							getRepeatable((Key)enm).Add(val.Substring(idx + 1));
 						}
 						else {
