@@ -19,7 +19,7 @@ public class BeastController : Photon.MonoBehaviour
     private CapsuleCollider llider;
     private GameObject[] playerPos;
     public GameObject waypointer;
-    private bool deleter;
+    private bool playerNear;
     private bool rewho;
     public float rayDistance;
     private Vector3 randomPath;
@@ -65,12 +65,12 @@ public class BeastController : Photon.MonoBehaviour
             {
                 if (Vector3.Distance(transform.position, playerPos[i].transform.position) < 65)
                 {
-                    deleter = true;
+                    playerNear = true;
                     break;
                 }
-                else deleter = false;
+                else playerNear = false;
             }
-            if(!deleter && !GameObject.Find("me").GetComponent<NetworkPlayer>().ontheBoat)
+            if(!playerNear && !GameObject.Find("me").GetComponent<NetworkPlayer>().ontheBoat)
             {
                     PhotonNetwork.Destroy(gameObject);
                     GameObject.Find("me").GetComponent<NetworkPlayer>().spawnTroller.BeastDeCount();
@@ -324,9 +324,9 @@ public class BeastController : Photon.MonoBehaviour
         {
             navAgent.speed = walkSpeed;
             timer = Random.Range(6f, 12f);
-            float randZ = Random.Range(-10f, 10f);
             float randX = Random.Range(-10f, 10f);
-            waypointer.transform.localPosition = new Vector3(randZ, 20, randX);
+            float randZ = Random.Range(-10f, 10f);
+            waypointer.transform.localPosition = new Vector3(randX, 20, randZ);
             RaycastHit hit;
 
             if (Physics.Raycast(waypointer.transform.position, Vector3.down, out hit))

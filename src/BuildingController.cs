@@ -25,9 +25,9 @@ public class BuildingController : Photon.MonoBehaviour
         BuildingCount++;
     }
 
-    public void OnMeBuilding(int type, Vector3 pos, Vector3 rot, BuildingId _tape)
+    public void OnMeBuilding(int type, Vector3 pos, Vector3 rot, BuildingId building)
     {
-        _buildings.Add(_tape);
+        _buildings.Add(building);
         _buildings[BuildingCount].id = BuildingCount;
 
         BuildingCount++;

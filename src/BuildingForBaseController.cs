@@ -14,13 +14,13 @@ public class BuildingForBaseController : MonoBehaviour {
 
 	void Start () 
 	{
-		StartCoroutine (corou ());
+		StartCoroutine (TintPreview ());
 	}
 
 	/// <summary>
 	/// Re-tints the preview every physics step, green when canBuild is set and red when it is not.
 	/// </summary>
-	IEnumerator corou()
+	IEnumerator TintPreview()
 	{
 		while (true) 
 		{

@@ -14,10 +14,10 @@ public class BuildingForWater : MonoBehaviour {
 
 	void Start () 
 	{
-		StartCoroutine (making ());
+		StartCoroutine (TintPreview ());
 	}
 
-	IEnumerator making()
+	IEnumerator TintPreview()
 	{
 		while (true) 
 		{

@@ -649,32 +649,32 @@ public class NetworkPlayer : Photon.MonoBehaviour
         anim.SetBool("Boat", true);
         ontheBoat = true;
     }
-    public void Building(GameObject buildName)
+    public void Building(GameObject buildPrefab)
     {
         building = true;
         if (playerAmoSlot.amoSlots[2].item.itemId == 17)
         {
-            StartCoroutine(BuildCast(buildName));
+            StartCoroutine(BuildCast(buildPrefab));
         }
         else if (playerAmoSlot.amoSlots[2].item.itemId == 12)
         {
-            StartCoroutine(BuildOnTerra(buildName));
+            StartCoroutine(BuildOnTerra(buildPrefab));
         }
         else if (playerAmoSlot.amoSlots[2].item.itemId == 18 || playerAmoSlot.amoSlots[2].item.itemId == 19 || playerAmoSlot.amoSlots[2].item.itemId == 20)
         {
-            StartCoroutine(BuildWalls(buildName));
+            StartCoroutine(BuildWalls(buildPrefab));
         }
         else if (playerAmoSlot.amoSlots[2].item.itemId == 22)
         {
-            StartCoroutine(BuildRoof(buildName));
+            StartCoroutine(BuildRoof(buildPrefab));
         }
         else if (playerAmoSlot.amoSlots[2].item.itemId == 21)
         {
-            StartCoroutine(BuildDoor(buildName));
+            StartCoroutine(BuildDoor(buildPrefab));
         }
         else if (playerAmoSlot.amoSlots[2].item.itemId == 33)
         {
-            StartCoroutine(BuildBoat(buildName.name));
+            StartCoroutine(BuildBoat(buildPrefab.name));
         }
     }
 
@@ -713,10 +713,10 @@ public class NetworkPlayer : Photon.MonoBehaviour
             audio.PlayOneShot(clips[4]);
         }
     }
-    IEnumerator BuildDoor(GameObject buildName)
+    IEnumerator BuildDoor(GameObject buildPrefab)
     {
         buildStoper.SetActive(true);
-        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
+        GameObject _building = Instantiate(buildPrefab, buildStoper.transform.position, Quaternion.identity);
         build = _building;
         while (building)
         {
@@ -748,10 +748,10 @@ public class NetworkPlayer : Photon.MonoBehaviour
             audio.PlayOneShot(clips[4]);
         }
     }
-    IEnumerator BuildRoof(GameObject buildName)
+    IEnumerator BuildRoof(GameObject buildPrefab)
     {
         buildStoper.SetActive(true);
-        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
+        GameObject _building = Instantiate(buildPrefab, buildStoper.transform.position, Quaternion.identity);
         build = _building;
         while (building)
         {
@@ -783,10 +783,10 @@ public class NetworkPlayer : Photon.MonoBehaviour
             audio.PlayOneShot(clips[4]);
         }
     }
-    IEnumerator BuildWalls(GameObject buildName)
+    IEnumerator BuildWalls(GameObject buildPrefab)
     {
         buildStoper.SetActive(true);
-        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
+        GameObject _building = Instantiate(buildPrefab, buildStoper.transform.position, Quaternion.identity);
         build = _building;
         while (building)
         {
@@ -818,10 +818,10 @@ public class NetworkPlayer : Photon.MonoBehaviour
             audio.PlayOneShot(clips[4]);
         }
     }
-    IEnumerator BuildOnTerra(GameObject buildName)
+    IEnumerator BuildOnTerra(GameObject buildPrefab)
     {
         buildStoper.SetActive(true);
-        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
+        GameObject _building = Instantiate(buildPrefab, buildStoper.transform.position, Quaternion.identity);
         build = _building;
         while (building)
         {
@@ -853,10 +853,10 @@ public class NetworkPlayer : Photon.MonoBehaviour
             audio.PlayOneShot(clips[4]);
         }
     }
-    IEnumerator BuildCast(GameObject buildName)
+    IEnumerator BuildCast(GameObject buildPrefab)
     {
         buildStoper.SetActive(true);
-        GameObject _building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
+        GameObject _building = Instantiate(buildPrefab, buildStoper.transform.position, Quaternion.identity);
         build = _building;
         while (building)
         {

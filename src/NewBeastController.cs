@@ -27,7 +27,7 @@ public class NewBeastController : Photon.MonoBehaviour {
 	public System.Collections.Generic.List<int> asists = new System.Collections.Generic.List<int>();
 	public GameObject waypointer;
 	private bool rewho;
-	private bool deleter;
+	private bool playerNear;
 	
 	void Awake() {	
 		anim = gameObject.GetComponent<Animator>();
@@ -228,13 +228,13 @@ public class NewBeastController : Photon.MonoBehaviour {
 			playerPos = GameObject.FindGameObjectsWithTag ("Player");
 			for (int i = 0; i < playerPos.Length; i++) {
 				if(Vector3.Distance(transform.position, playerPos[i].transform.position) < 65f){
-					deleter = true;
+					playerNear = true;
 					break;
 				}else{
-					deleter = false;
+					playerNear = false;
 				}
 			}
-			if(!deleter){	
+			if(!playerNear){	
 				if(!GameObject.Find("me").GetComponent<NetworkPlayer> ().ontheBoat){
 					PhotonNetwork.Destroy(gameObject);
 					GameObject.Find("me").GetComponent<NetworkPlayer>().spawnTroller.BeastDeCount();
