@@ -168,13 +168,11 @@ public class BeastController : Photon.MonoBehaviour
     {
         if (!isDie)
         {
-            {
-                navAgent.speed = runSpeed;
-                navAgent.SetDestination(target.position);
-                run = true;
-                anim.SetBool("Run", true);
-                Attack();
-            }
+            navAgent.speed = runSpeed;
+            navAgent.SetDestination(target.position);
+            run = true;
+            anim.SetBool("Run", true);
+            Attack();
         }
     }
 
@@ -206,9 +204,7 @@ public class BeastController : Photon.MonoBehaviour
                             }
                             else if (beastType == 2)
                             {
-                                {
-                                    Chase(playerPos[i].transform);
-                                }
+                                Chase(playerPos[i].transform);
                             }
                             break;
                         }
@@ -321,24 +317,22 @@ public class BeastController : Photon.MonoBehaviour
     }
     void searchPath()
     {
-        {
-            navAgent.speed = walkSpeed;
-            timer = Random.Range(6f, 12f);
-            float randX = Random.Range(-10f, 10f);
-            float randZ = Random.Range(-10f, 10f);
-            waypointer.transform.localPosition = new Vector3(randX, 20, randZ);
-            RaycastHit hit;
+        navAgent.speed = walkSpeed;
+        timer = Random.Range(6f, 12f);
+        float randX = Random.Range(-10f, 10f);
+        float randZ = Random.Range(-10f, 10f);
+        waypointer.transform.localPosition = new Vector3(randX, 20, randZ);
+        RaycastHit hit;
 
-            if (Physics.Raycast(waypointer.transform.position, Vector3.down, out hit))
+        if (Physics.Raycast(waypointer.transform.position, Vector3.down, out hit))
+        {
+            if (hit.collider.CompareTag("Arena"))
             {
-                if (hit.collider.CompareTag("Arena"))
+                NavMeshHit hitWay;
+                if (NavMesh.SamplePosition(hit.point, out hitWay, 1, 1))
                 {
-                    NavMeshHit hitWay;
-                    if (NavMesh.SamplePosition(hit.point, out hitWay, 1, 1))
-                    {
-                        randomPath = hitWay.position;
-                        searchWay = true;
-                    }
+                    randomPath = hitWay.position;
+                    searchWay = true;
                 }
             }
         }
