@@ -68,30 +68,10 @@ public class BuildingModelController : MonoBehaviour {
 											}
 										}
 									}
-									else 
-									{
-										nPlayer.canBuild = false;
-										rnd.material.color = Color.red;
-									}
 								}
-							}
-							else 
-							{
-								nPlayer.canBuild = false;
-								rnd.material.color = Color.red;
 							}
 						}
 					} 
-					else 
-					{
-						nPlayer.canBuild = false;
-						rnd.material.color = Color.red;
-					}
-				}
-				else 
-				{
-					nPlayer.canBuild = false;
-					rnd.material.color = Color.red;
 				}
 			}
 			else 
