@@ -182,7 +182,7 @@ public class NewBeastController : Photon.MonoBehaviour {
 										Chase (playerPos [i].transform);
 										target = playerPos [i].transform;	
 										break;
-									}else if (!path && (!chase || !target || playerPos [i].transform == target)) {
+									}else if (EndsChase (playerPos [i].transform)) {
 										chase = false;	
 										anim.SetBool ("Run", false);			
 										Path ();
@@ -194,7 +194,7 @@ public class NewBeastController : Photon.MonoBehaviour {
 									Chase (playerPos [i].transform);
 									target = playerPos [i].transform;	
 									break;
-								}else if (!path && (!chase || !target || playerPos [i].transform == target)) {
+								}else if (EndsChase (playerPos [i].transform)) {
 									chase = false;	
 									anim.SetBool ("Run", false);			
 									Path ();
@@ -205,7 +205,7 @@ public class NewBeastController : Photon.MonoBehaviour {
 							// The path flag stops a new wander coroutine from being started for
 							// every out-of-range player each step; while chasing, only the target
 							// (or its loss) ends the chase.
-							if (!path && (!chase || !target || playerPos [i].transform == target)) {
+							if (EndsChase (playerPos [i].transform)) {
 								chase = false;	
 								anim.SetBool ("Run", false);			
 								Path ();
@@ -217,6 +217,14 @@ public class NewBeastController : Photon.MonoBehaviour {
 				yield return new WaitForFixedUpdate ();
 			}
 		}
+	}
+
+	/// <summary>
+	/// True when no wander runs yet and the player can end the chase: there is no chase, its target
+	/// is gone, or the player is the target.
+	/// </summary>
+	bool EndsChase(Transform player){
+		return !path && (!chase || !target || player == target);
 	}
 
 	/// <summary>
